@@ -1,0 +1,47 @@
+using Assets.Scripts;
+using Assets.Scripts.IAP;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Pack purchase button; a bought pack is stored under its item id and cannot be bought again.
+/// </summary>
+public class BtPack : ButtonMuaBan
+{
+    void Start()
+    {
+        this.isBuy = ObscuredPrefs.GetBool(IDvatpham, false);
+        this.Init();
+        // A bought pack shows "Bought" and the second button sprite, so buttonImage needs at least
+        // two entries.
+        if (isBuy)
+        {
+            giaText.text = "<color=\"green\">Bought</color>";
+            buttonBuy.sprite = buttonImage[1];
+        }
+    }
+
+    public override void OnClickMua()
+    {
+        if(isBuy == false)
+        {
+            base.OnClickMua();
+        }
+    }
+
+    protected override void IapManager__OnCompletePayment(string giaID)
+    {
+        // The base handler runs first, then the button switches to its bought state.
+        base.IapManager__OnCompletePayment(giaID);
+        CanvasGroup a = base.GetComponent<CanvasGroup>();
+        this.isBuy = true;
+
+        giaText.text = "<color=\"green\">Bought</color>";
+        buttonBuy.sprite = buttonImage[1];
+    }
+
+    public Image buttonBuy;
+    public Sprite[] buttonImage;
+    private bool isBuy;
+}

@@ -1,0 +1,19 @@
+using Assets.Scripts.IAP;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the store's localized price for the given product id.
+/// </summary>
+public class BtPackSale : MonoBehaviour
+{
+
+    public void Init(string price)
+    {
+        string text = "Loading";
+		newPrice.text = IapManager.Instance.GetProductLocalizePrice(price);
+    }
+
+    public Text newPrice;
+}
