@@ -1,5 +1,3 @@
-using Assets.Scripts;
-using Assets.Scripts.IAP;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Assets.Scripts.IAP;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;

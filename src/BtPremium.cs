@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.IAP;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;

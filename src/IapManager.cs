@@ -2,7 +2,6 @@ using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Firebase.Analytics;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 
 public class IapManager : MonoBehaviour, IStoreListener

@@ -150,6 +150,13 @@ public class ItemAbility : ItemShop
 
     public void OnClickBuy()
     {
-
+        int index = GetUpgradeTime(abilityType);
+        // Buys the next level when below the top (5) and the coins cover its price.
+        if (index < 5 && CoinManager.instance.TotalCoin >= Constant.luckyPrice[index])
+        {
+            CoinManager.instance.TotalCoin -= Constant.luckyPrice[index];
+            ObscuredPrefs.SetInt("upgrade" + abilityType, index + 1);
+            CheckUpdate();
+        }
     }
 }

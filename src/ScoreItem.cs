@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// One NGUI leaderboard row: rank, name, score, country and the Facebook picture.
+/// </summary>
+public class ScoreItem : MonoBehaviour
+{
+    public UILabel rank;
+    public UILabel userName;
+    public UILabel score;
+    public UILabel country;
+    public UITexture avatar;
+
+    public void Init(string fbId, string score, string userName, string rank, string country)
+    {
+        this.rank.text = rank;
+        this.userName.text = userName;
+        this.score.text = score;
+        this.country.text = country;
+        // A failed picture load leaves the current avatar in place.
+        if (!string.IsNullOrEmpty(fbId))
+            StartCoroutine(GraphUtil.LoadImgEnumerator("https://graph.facebook.com/" + fbId + "/picture?width=120&height=120",
+                (Texture pictureTexture) =>
+                {
+                    if (pictureTexture != null)
+                        avatar.mainTexture = pictureTexture;
+                }));
+    }
+
+    /// <summary>
+    /// The signed-in player's own row.
+    /// </summary>
+    public void InitPlayerPosition(string rank, string score, string country)
+    {
+        FacebookPlayer p = FacebookManager.player;
+        Init(p != null ? p.userID : string.Empty, score, p != null ? p.userName : string.Empty, rank, country);
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The host's part for the tests: builds GameObjects as a scene would (inspector fields set before
+/// Awake), starts the game server stand-in once, and resets the world before each test.
+/// </summary>
+public abstract class GameTest
+{
+    static string proxy;
+
+    protected GameTest()
+    {
+        Host.Reset();
+        Environment.SetEnvironmentVariable("FB_SIGNED_IN_USER", null);
+        FacebookManager.player = null;
+        FacebookManager.email = string.Empty;
+    }
+
+    /// <summary>Starts the game server stand-in on this machine and points WWW's proxy at it.</summary>
+    protected static void StartServer()
+    {
+        if (proxy == null)
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            proxy = "http://127.0.0.1:" + port;
+            GameServerProgram.Start(proxy);
+        }
+        Environment.SetEnvironmentVariable("GAME_WWW_PROXY", proxy);
+    }
+
+    protected static void SignIn(string id, string firstName)
+    {
+        Environment.SetEnvironmentVariable("FB_SIGNED_IN_USER", id + "|" + firstName + "|");
+    }
+
+    /// <summary>A new active GameObject, under parent when given.</summary>
+    protected static GameObject Go(string name = "go", GameObject parent = null)
+    {
+        var go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>A component on a new active GameObject (a label, a button part...).</summary>
+    protected static T Part<T>(GameObject parent = null, string name = "part") where T : Component
+    {
+        return Go(name, parent).AddComponent<T>();
+    }
+
+    /// <summary>
+    /// Adds T as a scene does: the object starts inactive, setup fills the inspector fields, then
+    /// activating it runs Awake and OnEnable; Start follows on the next frame.
+    /// </summary>
+    protected static T Build<T>(Action<T> setup, GameObject parent = null, string name = null) where T : Component
+    {
+        var go = Go(name ?? typeof(T).Name, parent);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        setup?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+}
