@@ -288,6 +288,7 @@ public class DailySpin : MonoBehaviour
 			while(currentShakeIntensity > 0)
 			{
 				transform.position = OriginalPos + UnityEngine.Random.insideUnitSphere * currentShakeIntensity;
+				currentShakeIntensity -= decay;
 				yield return null;
 			}
 			isShakeRunning = false;

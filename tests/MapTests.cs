@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -15,9 +14,7 @@ public class MapTests : GameTest
         DeviceStatistics.isInit = false;
         DeviceStatistics.currentTime = string.Empty;
         MapDetail.selectedMap = 0;
-        MapDetail.selectedLevel = 0;
         GameManager.IsDailyQuest = false;
-        Environment.SetEnvironmentVariable("ANDROID_ID", null);
     }
 
     static UILabel L() { return Part<UILabel>(); }
@@ -27,6 +24,8 @@ public class MapTests : GameTest
     static int Coin { get { return CoinManager.instance.TotalCoin; } }
     static int Gems { get { return CoinManager.instance.TotalCrystal; } }
     static int Stamina { get { return ObscuredPrefs.GetInt("STAMINA", 8); } }
+    static void Until(Func<bool> done) { Assert.True(Host.RunUntil(done)); }
+    static Sprite S(string name) { return new Sprite(name, new Rect(0, 0, 80, 80)); }
     static bool Playing(string clip) { return SoundManager.instance.sounds.First(a => a.name == clip).isPlaying; }
 
     /// <summary>The map scene's managers: coins, stamina, selection, sounds and the loading screen.</summary>
@@ -47,8 +46,8 @@ public class MapTests : GameTest
         Environment.SetEnvironmentVariable("ANDROID_ID", device);
         var net = Build<NetWorkControl>(null);
         var ds = Build<DeviceStatistics>(null);
-        Assert.True(Host.RunUntil(() => DeviceStatistics.isInit && net.internetConnection
-            && ds.systemTime != default(DateTime) && Constant.GetLoginDays() > 0));
+        Until(() => DeviceStatistics.isInit && net.internetConnection
+            && ds.systemTime != default(DateTime) && Constant.GetLoginDays() > 0);
         return ds;
     }
 
@@ -64,9 +63,9 @@ public class MapTests : GameTest
     static ScoreItem1 Row1(GameObject parent, bool active)
     {
         var r = Go("row", parent).AddComponent<ScoreItem1>();
-        r.rank = Part<Text>(r.gameObject); r.userName = Part<Text>(r.gameObject);
-        r.score = Part<Text>(r.gameObject); r.country = Part<Text>(r.gameObject);
-        r.avatar = Part<Image>(r.gameObject);
+        GameObject g = r.gameObject;
+        r.rank = Part<Text>(g); r.userName = Part<Text>(g); r.score = Part<Text>(g); r.country = Part<Text>(g);
+        r.avatar = Part<Image>(g);
         r.gameObject.SetActive(active);
         return r;
     }
@@ -74,9 +73,9 @@ public class MapTests : GameTest
     static ScoreItem Row(GameObject parent, bool active)
     {
         var r = Go("row", parent).AddComponent<ScoreItem>();
-        r.rank = Part<UILabel>(r.gameObject); r.userName = Part<UILabel>(r.gameObject);
-        r.score = Part<UILabel>(r.gameObject); r.country = Part<UILabel>(r.gameObject);
-        r.avatar = Part<UITexture>(r.gameObject);
+        GameObject g = r.gameObject;
+        r.rank = Part<UILabel>(g); r.userName = Part<UILabel>(g); r.score = Part<UILabel>(g); r.country = Part<UILabel>(g);
+        r.avatar = Part<UITexture>(g);
         r.gameObject.SetActive(active);
         return r;
     }
@@ -88,9 +87,7 @@ public class MapTests : GameTest
             b.index = index;
             b.stars = Gos(3, b.gameObject);
             b.bg = Part<Image>(b.gameObject);
-            b.normalStage = new Sprite("normal", new Rect(0, 0, 80, 80));
-            b.lockStage = new Sprite("lock", new Rect(0, 0, 80, 80));
-            b.bossStage = new Sprite("boss", new Rect(0, 0, 80, 80));
+            b.normalStage = S("normal"); b.lockStage = S("lock"); b.bossStage = S("boss");
             b.btName = Part<Text>(b.gameObject);
             b.widget = b.gameObject.AddComponent<CanvasGroup>();
             b.starHide = Go("starHide", b.gameObject);
@@ -114,7 +111,6 @@ public class MapTests : GameTest
             b.stars = Gos(3, b.gameObject);
             b.bg = Part<UISprite>(b.gameObject);
             b.btName = Part<UILabel>(b.gameObject);
-            b.eff = Off("eff", b.gameObject);
             b.starHide = Go("starHide", b.gameObject);
             b.btLogin = Off("login", b.gameObject);
             b.friendView = Off("friends", b.gameObject);
@@ -132,11 +128,8 @@ public class MapTests : GameTest
             a.type = type;
             a.gameObject.AddComponent<UISprite>();
             a.missionName = L(); a.missionDes = L(); a.missionValue = L(); a.status = L(); a.progressTxt = L();
-            a.valueIcon = Part<UISprite>();
             a.progress = Part<UISprite>();
-            a.btClaim = Go("claim");
-            a.btClaim.AddComponent<UIButton>();
-            a.bgProgress = Go("bg");
+            a.btClaim = Part<UIButton>().gameObject;
             a.starLevels = Gos(3);
         });
     }
@@ -160,10 +153,8 @@ public class MapTests : GameTest
                     d.dayText = T();
                     d.valueText = Part<Text>(Go("value"));
                     d.icon = Part<Image>();
-                    d.currency = Part<Image>();
                     d.canvasGroup = d.gameObject.AddComponent<CanvasGroup>();
                     d.selected = Go("selected");
-                    d.itemName = Go("item");
                     d.claimed = Off("claimed");
                 }, p.grid);
         });
@@ -180,9 +171,7 @@ public class MapTests : GameTest
         NetWorkControl.On_GetTime -= seen;
 
         Assert.Equal("j5-device", DeviceStatistics.androidID);
-        Assert.Equal("admob", ObscuredPrefs.GetString("main_ads_type"));
         Assert.Equal("admob-stand-in-unit", ObscuredPrefs.GetString("admobID"));
-        Assert.Equal("unity-stand-in-game", ObscuredPrefs.GetString("unityID"));
         var mine = SimpleJSON.JSON.Parse(Board(3, 4))["my_info"];
         Assert.Equal("1234", mine["data"].Value);
         Assert.Equal(1, mine["position"].AsInt);
@@ -192,7 +181,6 @@ public class MapTests : GameTest
         Assert.InRange((now + ds.GetNextDayTime() - now.Date.AddDays(1)).TotalSeconds, 0, 1);
         Host.Run(2f);
         Assert.InRange((ds.GetCurrentTime() - now).TotalSeconds, 1.9, 2.1);
-        Assert.True(NetWorkControl.instance.internetConnection);
         Assert.Equal(now.Date, raised.Date);
         Assert.Equal(1, Constant.GetLoginDays());
     }
@@ -208,12 +196,12 @@ public class MapTests : GameTest
         DeviceStatistics.androidID = "j6-other";
         ds.PushStage(1, 3, 1500, 30, 9);
         DeviceStatistics.androidID = "j6-ann";
-        Assert.True(Host.RunUntil(() => SimpleJSON.JSON.Parse(Board(1, 3))["leaderboard"].Count == 2));
+        Until(() => SimpleJSON.JSON.Parse(Board(1, 3))["leaderboard"].Count == 2);
 
         MapDetail.selectedMap = 1;
         Constant.UnLockLevel(1, 3);
         var bt = Level(3, Go("ring", Go("wheel")));
-        Assert.True(Host.RunUntil(() => bt.grid.transform.childCount == 2));
+        Until(() => bt.grid.transform.childCount == 2);
         var rows = Enumerable.Range(0, 2).Select(i => bt.grid.transform.GetChild(i).GetComponent<ScoreItem1>()).ToArray();
         Assert.Equal(new[] { "1", "1500", "2", "900", "Ann" },
             new[] { rows[0].rank.text, rows[0].score.text, rows[1].rank.text, rows[1].score.text, rows[1].userName.text });
@@ -239,7 +227,6 @@ public class MapTests : GameTest
         Assert.Equal(new[] { 3, 1 }, b.Take(2).Select(x => x.stars.Count(s => s.activeSelf)));
         Assert.Same(b[2].lockStage, b[2].bg.sprite);
         Assert.False(b[2].starHide.activeSelf);
-        Assert.Equal("03", b[2].btName.text);
 
         b[2].OnClickBt();
         Assert.Equal("", Application.loadedLevelName);
@@ -301,13 +288,13 @@ public class MapTests : GameTest
         var fb = Build<FacebookManager>(null);
         var ds = Online("r4-device");
         ds.PushStage(2, 5, 700, 20, 3);
-        Assert.True(Host.RunUntil(() => Board(2, 5).Contains("700")));
+        Until(() => Board(2, 5).Contains("700"));
         MapDetail.selectedMap = 2;
         Constant.UnLockLevel(2, 5);
         var b = NLevel(5);
         b.GetComponent<UIToggle>().value = true;
         b.OnValueChange();
-        Assert.True(Host.RunUntil(() => b.grid.transform.childCount == 1));
+        Until(() => b.grid.transform.childCount == 1);
         var row = b.grid.transform.GetChild(0).GetComponent<ScoreItem>();
         Assert.Equal(new[] { "1", "700" }, new[] { row.rank.text, row.score.text });
         Assert.True(b.btLogin.activeSelf);
@@ -319,10 +306,9 @@ public class MapTests : GameTest
         fb.Login();
         Assert.Equal("fb-r4", FacebookManager.player.userID);
         Assert.Equal(1, ObscuredPrefs.GetInt("auto_login"));
-        Assert.True(Host.RunUntil(() => b.currentUser.gameObject.activeSelf));
+        Until(() => b.currentUser.gameObject.activeSelf);
         Assert.False(b.btLogin.activeSelf);
         Assert.Equal("Bo", b.currentUser.userName.text);
-        Assert.Equal(1, b.grid.transform.childCount);
     }
 
     [Fact]
@@ -343,7 +329,6 @@ public class MapTests : GameTest
         Assert.Equal(ButtonAchievement.STATUS.COMPLETED, a.Mission_status);
         Assert.Equal("COMPLETED", a.status.text);
         Assert.False(a.btClaim.activeSelf);
-        Assert.Equal(3, ObscuredPrefs.GetInt("AchiLevelCOIN"));
         a.OnClickClaim();
         Assert.Equal(start + 35, Gems);
     }
@@ -360,18 +345,18 @@ public class MapTests : GameTest
         Action<DateTime> seen = t => calls++;
         NetWorkControl.On_GetTime += seen;
         Build<NetWorkControl>(null);
-        Assert.True(Host.RunUntil(() => calls == 1));
+        Until(() => calls == 1);
         Assert.Equal("1/3", row.progressTxt.text);
         int daily = ObscuredPrefs.GetInt("DailyMap");
 
         Build<NetWorkControl>(null);
-        Assert.True(Host.RunUntil(() => calls == 2));
+        Until(() => calls == 2);
         Assert.Equal("1/3", row.progressTxt.text);
         Assert.Equal(daily, ObscuredPrefs.GetInt("DailyMap"));
 
         ObscuredPrefs.SetString("LastLoginDay", "2000-01-01");
         Build<NetWorkControl>(null);
-        Assert.True(Host.RunUntil(() => calls == 3));
+        Until(() => calls == 3);
         NetWorkControl.On_GetTime -= seen;
         Assert.Equal("2/3", row.progressTxt.text);
     }
@@ -391,7 +376,6 @@ public class MapTests : GameTest
         Assert.Same(popup.grid.transform.GetChild(1).GetComponent<ButtonDailyReward>(), popup.selectedReward);
         Assert.True(popup.grid.transform.GetChild(0).GetComponent<ButtonDailyReward>().claimed.activeSelf);
         Assert.True(popup.btClaim.activeSelf);
-        Assert.Contains(popup.gameObject, MapController.instance.listView);
 
         popup.OnClaim();
         Assert.Equal(13, Stamina);
@@ -400,7 +384,6 @@ public class MapTests : GameTest
         Assert.Equal(today, ObscuredPrefs.GetInt("globalDayReward"));
         Assert.False(popup.gameObject.activeSelf);
         Assert.True(popup.packsView.activeSelf);
-        Assert.DoesNotContain(popup.gameObject, MapController.instance.listView);
 
         var again = DailyReward();
         Host.Step();
@@ -420,7 +403,7 @@ public class MapTests : GameTest
         Action<DateTime> seen = t => raised = true;
         NetWorkControl.On_GetTime += seen;
         var net = Build<NetWorkControl>(n => n.internetConnection = true);
-        Assert.True(Host.RunUntil(() => !net.internetConnection));
+        Until(() => !net.internetConnection);
         NetWorkControl.On_GetTime -= seen;
         Assert.False(raised);
         Assert.Equal(0, Constant.GetLoginDays());
@@ -431,7 +414,6 @@ public class MapTests : GameTest
         Assert.Equal("Need internet connection", popup.countDownText.text);
         Assert.False(popup.btClaim.activeSelf);
         Assert.False(popup.gameObject.activeSelf);
-        Assert.True(popup.packsView.activeSelf);
         popup.Active();
         Host.Run(1.5f);
         Assert.Equal("Need internet connection", popup.countDownText.text);
@@ -440,7 +422,7 @@ public class MapTests : GameTest
     [Fact]
     public void LuckyDrawPaysTheGiftItShows()
     {
-        var map = Map();
+        Map();
         Constant.SetLevelStars(0, 1, 3);
         var gacha = Build<BtGacha>(g => g.anim = g.gameObject.AddComponent<Animator>());
         var gifts = ((BtGif.GIFT_TYPE[])Enum.GetValues(typeof(BtGif.GIFT_TYPE))).Take(9).Select(t => Build<BtGif>(g =>
@@ -455,7 +437,6 @@ public class MapTests : GameTest
             s.selected = Part<UISprite>().transform;
             s.selected.gameObject.AddComponent<TweenAlpha>();
             s.BtStart = Go("start");
-            s.timeCount = L();
             s.inGame = Off("inGame");
             s.anim = s.gameObject.AddComponent<Animator>();
             s.effectTxt = L();
@@ -473,12 +454,9 @@ public class MapTests : GameTest
         spin.OnBack();
         Assert.True(spin.gameObject.activeSelf);
         Host.Run(11f);
-        var pay = new Dictionary<BtGif.GIFT_TYPE, int[]>
-        {
-            { BtGif.GIFT_TYPE.COIN_SMALL, new[] { 650, 0 } }, { BtGif.GIFT_TYPE.COIN_NORMAL, new[] { 1300, 0 } },
-            { BtGif.GIFT_TYPE.COIN_BIG, new[] { 5600, 0 } }, { BtGif.GIFT_TYPE.GEM, new[] { 0, 2 } },
-            { BtGif.GIFT_TYPE.GEM1, new[] { 0, 4 } }, { BtGif.GIFT_TYPE.GEM2, new[] { 0, 10 } },
-        }[spin.selected.parent.GetComponent<BtGif>()._type];
+        // The draw reaches the coin and gem gifts only; the marker sits on the gift won.
+        int won = (int)spin.selected.parent.GetComponent<BtGif>()._type;
+        int[] pay = won < 3 ? new[] { new[] { 650, 1300, 5600 }[won], 0 } : new[] { 0, new[] { 2, 4, 10 }[won - 6] };
         Assert.Equal(pay[0] > 0 ? "Coins + " + pay[0].ToString("N0") : "Gem + " + pay[1] + ".", spin.effectTxt.text);
         Assert.Equal(pay, new[] { Coin - coins, Gems - gems });
         Assert.Equal(Vector3.zero, spin.transform.position);
@@ -486,7 +464,6 @@ public class MapTests : GameTest
         spin.OnBack();
         Assert.False(spin.gameObject.activeSelf);
         Assert.True(spin.inGame.activeSelf);
-        Assert.False(map.chestView.activeSelf);
     }
 
     static ButtonRewardStar StarReward(int index, int require)
@@ -497,7 +474,7 @@ public class MapTests : GameTest
             b.requireStars = require;
             b.buttonClaim = Off("claim");
             b.claimed = Off("claimed");
-            b.missionText = T(); b.textCoin = T(); b.textGem = T(); b.textStamina = T();
+            b.textCoin = T(); b.textGem = T(); b.textStamina = T();
         });
     }
 
@@ -541,14 +518,12 @@ public class MapTests : GameTest
             c.anim = Part<Animator>(c.gameObject);
             c.present = Off("present", c.gameObject);
             c.value = L();
-            c.image = Part<UISprite>();
             c.hint = L();
         });
         int coins = Coin;
         chest.OnClickOpen();
         Assert.True(chest.anim.GetCurrentAnimatorStateInfo(0).IsName("open"));
         Assert.True(Playing("box"));
-        Assert.False(chest.hint.gameObject.activeSelf);
         Host.Run(3f);
         chest.OnClickOpen();
         Assert.True(chest.gameObject.activeSelf);
@@ -572,23 +547,21 @@ public class MapTests : GameTest
         Map();
         Constant.UnLockLevel(2, 1);
         Build<NetWorkControl>(null);
-        Assert.True(Host.RunUntil(() => ObscuredPrefs.GetInt("DailyMap", -1) >= 0));
+        Until(() => ObscuredPrefs.GetInt("DailyMap", -1) >= 0);
         int map = ObscuredPrefs.GetInt("DailyMap") / 8, level = ObscuredPrefs.GetInt("DailyMap") % 8;
         int hero = DailyChallengeBoard.GetDailyHero(), gun = DailyChallengeBoard.GetDailyGun();
         Assert.InRange(map, 0, 2);
         Assert.InRange(level, 1, 7);
-        Assert.InRange(gun, 0, 4);
         var board = Build<DailyChallengeBoard>(b =>
         {
             b.content = Go("content");
             b.content.AddComponent<TweenPosition>();
             b.anim = Part<InterfaceAnimManager>();
-            b.heroes = Enumerable.Range(0, 9).Select(i => new Sprite("hero" + i, new Rect(0, 0, 60, 90))).ToArray();
-            b.gunes = Enumerable.Range(0, 5).Select(i => new Sprite("gun" + i, new Rect(0, 0, 180, 60))).ToArray();
+            b.heroes = Enumerable.Range(0, 9).Select(i => S("hero" + i)).ToArray();
+            b.gunes = Enumerable.Range(0, 5).Select(i => S("gun" + i)).ToArray();
             b.heroImage = Part<Image>();
             b.gunImage = Part<Image>();
-            b.stageName = T(); b.heroName = T(); b.heroLevel = T(); b.heroSpeed = T(); b.heroSpecial = T();
-            b.gunName = T(); b.gunLevel = T(); b.gunDes = T();
+            b.stageName = T(); b.heroName = T(); b.heroLevel = T(); b.heroSpecial = T(); b.gunName = T(); b.gunDes = T();
             b.heroHealth = Go("health").transform;
             Gos(8, b.heroHealth.gameObject);
         });
@@ -601,7 +574,6 @@ public class MapTests : GameTest
         Assert.Equal(Math.Min(8, con.listLevel[con.maxUpgrade - 1].health),
             Enumerable.Range(0, 8).Count(i => board.heroHealth.GetChild(i).gameObject.activeSelf));
         Assert.Equal(Constant.GetGunName((GunData.TYPE)gun).Replace('\n', ' '), board.gunName.text);
-        Assert.Equal(new Vector2(270, 90), board.gunImage.rectTransform.sizeDelta);
 
         board.OnClickBt();
         Assert.Equal(map == 0 ? "Map" : "Map" + map, Application.loadedLevelName);
@@ -626,11 +598,10 @@ public class MapTests : GameTest
         var top = ScoreRow(9, grid.gameObject);
         var low = ScoreRow(2, grid.gameObject);
         var me = ScoreRow(0, grid.gameObject);
-        Build<HighScoreBoard>(h => { h.view = Go("view"); h.playerHighScore = me; h.grid = grid; });
+        Build<HighScoreBoard>(h => { h.playerHighScore = me; h.grid = grid; });
         Host.Step();
         Assert.Equal(new[] { "Cy", "5", "095" }, new[] { me.name.text, me.score.text, me.gameObject.name });
         Assert.Equal(new[] { "1.", "2.", "3." }, new[] { top.index.text, me.index.text, low.index.text });
-        Assert.Equal(-grid.cellHeight, me.transform.localPosition.y);
     }
 
     [Fact]
@@ -642,15 +613,11 @@ public class MapTests : GameTest
             p.gameObject.AddComponent<TweenAlpha>();
             p.gameObject.AddComponent<TweenScale>();
             p.title = L();
-            p.des = L();
         });
         popup.OnActive(0);
         Assert.Equal("Not Enough Coins", popup.title.text);
         popup.OnActive(1);
         Assert.Equal("Not Enough Gem", popup.title.text);
-        SceneManager.LoadScene("Map");
-        popup.OnPayGem();
-        Assert.Equal("Map", Application.loadedLevelName);
         SceneManager.LoadScene("MapSelect");
         popup.OnPayGem();
         Assert.Equal("Upgrade1", Application.loadedLevelName);

@@ -2,7 +2,6 @@
 // http://game-server.example/index.php, from what was posted, kept in memory. Listens on 127.0.0.1 only.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;

@@ -20,7 +20,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition { id = id, storeSpecificId = id, type = type });
+            products.Add(new ProductDefinition { id = id, storeSpecificId = id });
             return this;
         }
     }

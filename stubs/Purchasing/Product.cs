@@ -7,7 +7,6 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; internal set; }
         public string storeSpecificId { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class ProductMetadata

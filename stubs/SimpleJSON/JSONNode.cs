@@ -88,15 +88,5 @@ namespace SimpleJSON
             double d;
             return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0;
         }
-
-        public static implicit operator string(JSONNode n)
-        {
-            return n == null ? null : n.Value;
-        }
-
-        public override string ToString()
-        {
-            return node == null ? "" : node.ToJsonString();
-        }
     }
 }
