@@ -32,6 +32,7 @@ public class BtPack : ButtonMuaBan
     {
         // The base handler runs first, then the button switches to its bought state.
         base.IapManager__OnCompletePayment(giaID);
+        if (giaID != IDvatpham) return;
         CanvasGroup a = base.GetComponent<CanvasGroup>();
         this.isBuy = true;
 

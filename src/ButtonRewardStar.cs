@@ -137,7 +137,7 @@ public class ButtonRewardStar : MonoBehaviour
         CoinManager.instance.TotalCrystal += totalGem;
         if (totalStamina > 0)
         {
-            ObscuredPrefs.SetInt("STAMINA", ObscuredPrefs.GetInt("STAMINA", 0) + totalStamina);
+            ObscuredPrefs.SetInt("STAMINA", ObscuredPrefs.GetInt("STAMINA", 8) + totalStamina);
         }
 
         buttonClaim.SetActive(false);

@@ -7,7 +7,8 @@ using UnityEngine;
 /// </summary>
 public class GunData
 {
-    // MAX is last and means no gun.
+    // MAX is last and means no gun. Its own XML type name: PlayerProfile serializes both TYPE enums.
+    [System.Xml.Serialization.XmlType("GunType")]
     public enum TYPE
     {
         ROCKET,

@@ -5,6 +5,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// </summary>
 public class PlayerData
 {
+    // Its own XML type name: PlayerProfile serializes both TYPE enums.
+    [System.Xml.Serialization.XmlType("HeroType")]
     public enum TYPE
     {
         DEFAULT,

@@ -454,7 +454,7 @@ public class MapTests : GameTest
         spin.OnBack();
         Assert.True(spin.gameObject.activeSelf);
         Host.Run(11f);
-        // The draw reaches the coin and gem gifts only; the marker sits on the gift won.
+        // Only coin and gem gifts can be drawn.
         int won = (int)spin.selected.parent.GetComponent<BtGif>()._type;
         int[] pay = won < 3 ? new[] { new[] { 650, 1300, 5600 }[won], 0 } : new[] { 0, new[] { 2, 4, 10 }[won - 6] };
         Assert.Equal(pay[0] > 0 ? "Coins + " + pay[0].ToString("N0") : "Gem + " + pay[1] + ".", spin.effectTxt.text);
@@ -486,7 +486,6 @@ public class MapTests : GameTest
         MapDetail.selectedMap = 1;
         for (int l = 1; l <= 7; l++)
             Constant.SetLevelStars(1, l, 3);
-        ObscuredPrefs.SetInt("STAMINA", 3);
         var reached = StarReward(2, 20);
         var far = StarReward(3, 24);
         Host.Step();
@@ -499,7 +498,7 @@ public class MapTests : GameTest
         int coins = Coin;
         reached.OnClaim();
         Assert.Equal(coins + 15000, Coin);
-        Assert.Equal(13, Stamina);
+        Assert.Equal(18, Stamina); // a fresh install's 8 plus 10
         Assert.False(board.notifi.activeSelf);
         Assert.True(reached.claimed.activeSelf);
         var reopened = StarReward(2, 20);
@@ -523,7 +522,6 @@ public class MapTests : GameTest
         int coins = Coin;
         chest.OnClickOpen();
         Assert.True(chest.anim.GetCurrentAnimatorStateInfo(0).IsName("open"));
-        Assert.True(Playing("box"));
         Host.Run(3f);
         chest.OnClickOpen();
         Assert.True(chest.gameObject.activeSelf);

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.DependencyInjection;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +12,7 @@ using Xunit;
 public abstract class GameTest
 {
     static string proxy;
+    static GameServerStore store;
 
     protected GameTest()
     {
@@ -20,8 +22,9 @@ public abstract class GameTest
         FacebookManager.email = string.Empty;
     }
 
-    /// <summary>Starts the game server stand-in on this machine and points WWW's proxy at it.</summary>
-    protected static void StartServer()
+    /// <summary>Starts the game server stand-in on this machine, points WWW's proxy at it and hands
+    /// back what it keeps.</summary>
+    protected static GameServerStore StartServer()
     {
         if (proxy == null)
         {
@@ -30,9 +33,10 @@ public abstract class GameTest
             int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             proxy = "http://127.0.0.1:" + port;
-            GameServerProgram.Start(proxy);
+            store = GameServerProgram.Start(proxy).Services.GetRequiredService<GameServerStore>();
         }
         Environment.SetEnvironmentVariable("GAME_WWW_PROXY", proxy);
+        return store;
     }
 
     protected static void SignIn(string id, string firstName)
