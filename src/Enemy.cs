@@ -42,12 +42,17 @@ public class Enemy : MonoBehaviour
     {
     }
 
+    // At a wall the enemy turns back.
     public virtual void OnHitLeft()
     {
+        this.Direction = Enemy.DIRECTION.RIGHT;
+        this.currentVelocity = this.velocity;
     }
 
     public virtual void OnHitRight()
     {
+        this.Direction = Enemy.DIRECTION.LEFT;
+        this.currentVelocity = -this.velocity;
     }
 
     private void Update()

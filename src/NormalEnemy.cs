@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The plain walking enemy: walks in its direction at its velocity and turns at the walls.
+/// The plain walking enemy: walks in its direction at its velocity (it turns at the walls as every enemy does).
 /// </summary>
 public class NormalEnemy : Enemy
 {
@@ -22,17 +22,5 @@ public class NormalEnemy : Enemy
     {
         base.AI();
         base.transform.position += new Vector3(this.currentVelocity, 0f) * Time.deltaTime;
-    }
-
-    public override void OnHitLeft()
-    {
-        this.Direction = Enemy.DIRECTION.RIGHT;
-        this.currentVelocity = this.velocity;
-    }
-
-    public override void OnHitRight()
-    {
-        this.Direction = Enemy.DIRECTION.LEFT;
-        this.currentVelocity = -this.velocity;
     }
 }

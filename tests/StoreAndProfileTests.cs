@@ -72,6 +72,12 @@ public class StoreAndProfileTests : GameTest, System.IDisposable
         Assert.True(ObscuredPrefs.GetBool("baney_pack", false));
         Assert.False(PlayerData.IsLock(PlayerData.TYPE.BATMAN));
         Assert.False(GunData.IsLock(GunData.TYPE.THUNDER));
+
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        iap.RestorePurchases();
+        System.Console.SetOut(new System.IO.StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Contains("Not supported on this platform", log.ToString());
     }
 
     [Fact] // J2
