@@ -17,6 +17,8 @@ public abstract class GameTest
     protected GameTest()
     {
         Host.Reset();
+        // Every request the scripts make (pictures too) stays on this machine.
+        StartServer();
         Environment.SetEnvironmentVariable("FB_SIGNED_IN_USER", null);
         FacebookManager.player = null;
         FacebookManager.email = string.Empty;
