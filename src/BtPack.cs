@@ -30,7 +30,7 @@ public class BtPack : ButtonMuaBan
 
     protected override void IapManager__OnCompletePayment(string giaID)
     {
-        // The base handler runs first, then the button switches to its bought state.
+        // The base handler runs first, then a payment for this pack switches the button to its bought state.
         base.IapManager__OnCompletePayment(giaID);
         if (giaID != IDvatpham) return;
         CanvasGroup a = base.GetComponent<CanvasGroup>();
