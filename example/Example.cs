@@ -22,6 +22,18 @@ public static class Example
         return Go(name, parent).AddComponent<T>();
     }
 
+    // A leaderboard row with labels and picture of its own.
+    static ScoreItem1 Row(GameObject go)
+    {
+        var row = go.AddComponent<ScoreItem1>();
+        row.rank = Part<Text>(go, "Rank");
+        row.userName = Part<Text>(go, "User");
+        row.score = Part<Text>(go, "Score");
+        row.country = Part<Text>(go, "Country");
+        row.avatar = Part<Image>(go, "Avatar");
+        return row;
+    }
+
     // As a scene loads: inspector fields are set before Awake runs.
     static T Build<T>(GameObject go, Action<T> setup) where T : Component
     {
@@ -68,17 +80,10 @@ public static class Example
                 b.friendView.SetActive(false);
                 b.btLogin = Go("Login", b.friendView);
                 b.grid = Go("Grid", b.friendView);
-                b.currentUser = Part<ScoreItem1>(b.friendView, "Me");
+                b.currentUser = Row(Go("Me", b.friendView));
                 b.friendPrefab = Go("Row");
                 b.friendPrefab.SetActive(false);
-                var row = b.friendPrefab.AddComponent<ScoreItem1>();
-                row.rank = Part<Text>(b.friendPrefab, "Rank");
-                row.userName = Part<Text>(b.friendPrefab, "User");
-                row.score = Part<Text>(b.friendPrefab, "Score");
-                row.country = Part<Text>(b.friendPrefab, "Country");
-                row.avatar = Part<Image>(b.friendPrefab, "Avatar");
-                b.currentUser.rank = row.rank; b.currentUser.userName = row.userName;
-                b.currentUser.score = row.score; b.currentUser.country = row.country; b.currentUser.avatar = row.avatar;
+                Row(b.friendPrefab);
             });
         }
 

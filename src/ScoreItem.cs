@@ -17,8 +17,8 @@ public class ScoreItem : MonoBehaviour
         this.userName.text = userName;
         this.score.text = score;
         this.country.text = country;
-        // A failed picture load leaves the current avatar in place.
-        if (!string.IsNullOrEmpty(fbId))
+        // A failed picture load leaves the current avatar in place; an inactive row can't start one.
+        if (!string.IsNullOrEmpty(fbId) && gameObject.activeInHierarchy)
             StartCoroutine(GraphUtil.LoadImgEnumerator("https://graph.facebook.com/" + fbId + "/picture?width=120&height=120",
                 (Texture pictureTexture) =>
                 {

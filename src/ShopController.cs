@@ -10,10 +10,19 @@ public class ShopController : MonoBehaviour
     public static string startTab = "";
     public GameObject popupView;
     public GameObject targetView;
+    // The view the shop opens on, and the gem shop's.
+    public GameObject heroView;
+    public GameObject shopView;
 
     void Awake()
     {
         Instance = this;
+        if (startTab == "shop")
+        {
+            heroView.SetActive(false);
+            shopView.SetActive(true);
+            startTab = "";
+        }
     }
 
     // Called by the current view once it has closed.

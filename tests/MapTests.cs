@@ -186,10 +186,8 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void LeaderboardRanksPostedScoresAndShowsOwnRank()
+    public void LeaderboardRanksPostedScoresAndShowsOwnRankAfterALateSignIn()
     {
-        SignIn("fb-j6", "Ann");
-        Build<FacebookManager>(null).Login();
         Map();
         var ds = Online("j6-ann");
         ds.PushStage(1, 3, 900, 40, 5);
@@ -200,11 +198,21 @@ public class MapTests : GameTest
 
         MapDetail.selectedMap = 1;
         Constant.UnLockLevel(1, 3);
-        var bt = Level(3, Go("ring", Go("wheel")));
+        var ring = Go("ring", Go("wheel"));
+        var closed = Level(2, ring);
+        var bt = Level(3, ring);
         Until(() => bt.grid.transform.childCount == 2);
         var rows = Enumerable.Range(0, 2).Select(i => bt.grid.transform.GetChild(i).GetComponent<ScoreItem1>()).ToArray();
-        Assert.Equal(new[] { "1", "1500", "2", "900", "Ann" },
-            new[] { rows[0].rank.text, rows[0].score.text, rows[1].rank.text, rows[1].score.text, rows[1].userName.text });
+        Assert.Equal(new[] { "1", "1500", "2", "900" }, new[] { rows[0].rank.text, rows[0].score.text, rows[1].rank.text, rows[1].score.text });
+        Assert.True(bt.btLogin.activeSelf);
+
+        var log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        SignIn("fb-j6", "Ann");
+        Build<FacebookManager>(null).Login();
+        Host.RunUntil(() => bt.currentUser.rank.text != "" && closed.currentUser.rank.text != "");
+        Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.DoesNotContain("couldn't be started", log.ToString());
         Assert.False(bt.btLogin.activeSelf);
         Assert.True(bt.currentUser.gameObject.activeSelf);
         Assert.Equal(new[] { "2", "900", "Ann" }, new[] { bt.currentUser.rank.text, bt.currentUser.score.text, bt.currentUser.userName.text });
@@ -392,6 +400,11 @@ public class MapTests : GameTest
         Host.Run(1.2f);
         Assert.Matches("^Next reward: <color=\"#42d7f4\">\\d\\d:\\d\\d:\\d\\d</color>$", again.countDownText.text);
         Assert.Equal(0, fx.transform.childCount);
+
+        var day7 = popup.grid.transform.GetChild(6).GetComponent<ButtonDailyReward>();
+        day7.itemName = Part<Text>().gameObject;
+        day7.InitHero();
+        Assert.Equal(Constant.GetHeroName(PlayerData.TYPE.RAMBO), day7.itemName.GetComponent<Text>().text);
     }
 
     [Fact]
@@ -619,7 +632,9 @@ public class MapTests : GameTest
         SceneManager.LoadScene("MapSelect");
         popup.OnPayGem();
         Assert.Equal("Upgrade1", Application.loadedLevelName);
-        Assert.Equal("shop", ShopController.startTab);
+        var shop = Build<ShopController>(s => { s.heroView = Go("heroes"); s.shopView = Off("gems"); });
+        Assert.True(shop.shopView.activeSelf && !shop.heroView.activeSelf);
+        Assert.Equal("", ShopController.startTab);
     }
 
     [Fact]

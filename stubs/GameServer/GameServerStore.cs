@@ -69,7 +69,8 @@ public class GameServerStore
             string key = world + "." + stage;
             List<Player> ranked = players.Where(p => p.scores.ContainsKey(key) && p.scores[key] > 0)
                 .OrderByDescending(p => p.scores[key]).ToList();
-            int me = facebookId != "" ? ranked.FindIndex(p => p.facebookId == facebookId) : ranked.FindIndex(p => p.androidId == androidId);
+            // The asking device is known by its android id, as in info and push_astage_data.
+            int me = ranked.IndexOf(Find(androidId, facebookId));
             return new
             {
                 my_info = new
