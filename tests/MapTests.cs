@@ -206,13 +206,13 @@ public class MapTests : GameTest
         Assert.Equal(new[] { "1", "1500", "2", "900" }, new[] { rows[0].rank.text, rows[0].score.text, rows[1].rank.text, rows[1].score.text });
         Assert.True(bt.btLogin.activeSelf);
 
-        var log = new System.IO.StringWriter();
-        Console.SetOut(log);
         SignIn("fb-j6", "Ann");
-        Build<FacebookManager>(null).Login();
-        Host.RunUntil(() => bt.currentUser.rank.text != "" && closed.currentUser.rank.text != "");
-        Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        Assert.DoesNotContain("couldn't be started", log.ToString());
+        string log = Logged(() =>
+        {
+            Build<FacebookManager>(null).Login();
+            Host.RunUntil(() => bt.currentUser.rank.text != "" && closed.currentUser.rank.text != "");
+        });
+        Assert.DoesNotContain("couldn't be started", log);
         Assert.False(bt.btLogin.activeSelf);
         Assert.True(bt.currentUser.gameObject.activeSelf);
         Assert.Equal(new[] { "2", "900", "Ann" }, new[] { bt.currentUser.rank.text, bt.currentUser.score.text, bt.currentUser.userName.text });

@@ -73,11 +73,7 @@ public class StoreAndProfileTests : GameTest, System.IDisposable
         Assert.False(PlayerData.IsLock(PlayerData.TYPE.BATMAN));
         Assert.False(GunData.IsLock(GunData.TYPE.THUNDER));
 
-        var log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        iap.RestorePurchases();
-        System.Console.SetOut(new System.IO.StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
-        Assert.Contains("Not supported on this platform", log.ToString());
+        Assert.Contains("Not supported on this platform", Logged(iap.RestorePurchases));
     }
 
     [Fact] // J2

@@ -46,6 +46,16 @@ public abstract class GameTest
         Environment.SetEnvironmentVariable("FB_SIGNED_IN_USER", id + "|" + firstName + "|");
     }
 
+    /// <summary>What run writes to the console, where the engine's log goes.</summary>
+    protected static string Logged(Action run)
+    {
+        var log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try { run(); }
+        finally { Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true }); }
+        return log.ToString();
+    }
+
     /// <summary>A new active GameObject, under parent when given.</summary>
     protected static GameObject Go(string name = "go", GameObject parent = null)
     {
