@@ -49,6 +49,7 @@ public static class Example
         string url = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "5080");
         var server = GameServerProgram.Start(url);
         Environment.SetEnvironmentVariable("GAME_WWW_PROXY", url);
+        Environment.SetEnvironmentVariable("GAME_WWW_CA", GameServerProgram.CertificateFile);
 
         SceneManager.LoadScene("MapSelect");
         Build<NetWorkControl>(Go("NetWorkControl"), n => { });

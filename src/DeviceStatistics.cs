@@ -85,7 +85,7 @@ public class DeviceStatistics : MonoBehaviour {
 		print("username "+fbName);
 		print("email "+FacebookManager.email);
 		print("data_stage "+dataStage);
-        WWW www = new WWW("http://game-server.example/index.php", form);
+        WWW www = new WWW("https://game-server.example/index.php", form);
         yield return www;
 		isRequest = true;
         if (!string.IsNullOrEmpty(www.error))
@@ -145,7 +145,7 @@ public class DeviceStatistics : MonoBehaviour {
         form.AddField("clear_time", clearTime.ToString());
         form.AddField("high_combo", combo.ToString());
 		form.AddField ("version_code", "3");
-        WWW www = new WWW("http://game-server.example/index.php", form);
+        WWW www = new WWW("https://game-server.example/index.php", form);
         yield return www;
     }
 	
@@ -175,7 +175,7 @@ public class DeviceStatistics : MonoBehaviour {
         form.AddField("from", fromID.ToString());
         form.AddField("num", num.ToString());
         form.AddField("type", "stage");
-        WWW www = new WWW("http://game-server.example/index.php", form);
+        WWW www = new WWW("https://game-server.example/index.php", form);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {
@@ -219,7 +219,7 @@ public class DeviceStatistics : MonoBehaviour {
 			form.AddField("email", FacebookManager.email);
 		}
 		form.AddField ("data_backup", data);
-		WWW www = new WWW("http://game-server.example/index.php", form);
+		WWW www = new WWW("https://game-server.example/index.php", form);
 		yield return www;
 	}
 
@@ -256,7 +256,7 @@ public class DeviceStatistics : MonoBehaviour {
 	IEnumerator RequestTime()
 	{
         WWWForm form = new WWWForm();
-		WWW www = new WWW("http://game-server.example/index.php?index=get_time", form);
+		WWW www = new WWW("https://game-server.example/index.php?index=get_time", form);
 		yield return www;
 		if(string.IsNullOrEmpty(www.error))
 		{			

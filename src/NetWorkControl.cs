@@ -26,7 +26,7 @@ public class NetWorkControl : MonoBehaviour
     IEnumerator RequestTime()
     {
         WWWForm form = new WWWForm();
-        WWW www = new WWW("http://game-server.example/index.php?index=get_time", form);
+        WWW www = new WWW("https://game-server.example/index.php?index=get_time", form);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {

@@ -38,6 +38,7 @@ public abstract class GameTest
             store = GameServerProgram.Start(proxy).Services.GetRequiredService<GameServerStore>();
         }
         Environment.SetEnvironmentVariable("GAME_WWW_PROXY", proxy);
+        Environment.SetEnvironmentVariable("GAME_WWW_CA", GameServerProgram.CertificateFile);
         return store;
     }
 

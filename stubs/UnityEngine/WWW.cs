@@ -1,8 +1,11 @@
-// Stand-in for the Unity engine: WWW and WWWForm, real HTTP through HttpClient (proxy from GAME_WWW_PROXY).
+// Stand-in for the Unity engine: WWW and WWWForm, real HTTP through HttpClient (proxy from GAME_WWW_PROXY;
+// GAME_WWW_CA names a PEM certificate trusted beside the system's roots, as one installed on the device).
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -19,7 +22,7 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static HttpClient client;
-        static string clientProxy;
+        static string clientSettings;
         static readonly object gate = new object();
 
         volatile bool done;
@@ -49,21 +52,36 @@ namespace UnityEngine
             });
         }
 
-        /// <summary>One shared client, made again only when GAME_WWW_PROXY changes (http_proxy is not used).</summary>
+        /// <summary>One shared client, made again only when GAME_WWW_PROXY or GAME_WWW_CA changes (http_proxy is not used).</summary>
         static HttpClient Client()
         {
             string proxy = Environment.GetEnvironmentVariable("GAME_WWW_PROXY") ?? "";
+            string ca = Environment.GetEnvironmentVariable("GAME_WWW_CA") ?? "";
             lock (gate)
             {
-                if (client == null || clientProxy != proxy)
+                if (client == null || clientSettings != proxy + "|" + ca)
                 {
                     var handler = new HttpClientHandler();
                     if (proxy.Length > 0) { handler.Proxy = new WebProxy(proxy); handler.UseProxy = true; }
                     else handler.UseProxy = false;
+                    if (ca.Length > 0) handler.ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) => Trusted(certificate, errors, ca);
                     client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(30) };
-                    clientProxy = proxy;
+                    clientSettings = proxy + "|" + ca;
                 }
                 return client;
+            }
+        }
+
+        /// <summary>Valid for the host asked, and chained to the system's roots or to the one in ca.</summary>
+        static bool Trusted(X509Certificate2 certificate, SslPolicyErrors errors, string ca)
+        {
+            if (errors != SslPolicyErrors.RemoteCertificateChainErrors) return errors == SslPolicyErrors.None;
+            using (var chain = new X509Chain())
+            {
+                chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+                chain.ChainPolicy.CustomTrustStore.Add(X509CertificateLoader.LoadCertificateFromFile(ca));
+                chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                return chain.Build(certificate);
             }
         }
 
