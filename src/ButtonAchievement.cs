@@ -226,8 +226,9 @@ public class ButtonAchievement : MonoBehaviour
                 }
                 missionName.text = "SpaceBoy Lover";
                 missionDes.text = CustomLocalization.Get("achi_login").Replace("[VALUE]", reachValue.ToString());
-                // Load runs again after each claim, so this can subscribe more than once;
-                // OnDestroy removes only one subscription.
+                // Load runs again after each claim, so the handler is taken off before it is added:
+                // one subscription, which OnDestroy removes.
+                NetWorkControl.On_GetTime -= OnLoad;
                 NetWorkControl.On_GetTime += OnLoad;
                 value = Constant.GetLoginDays();
                 break;

@@ -44,16 +44,19 @@ public class ChestController : MonoBehaviour
 
         if (canClose)
         {
-            gameObject.SetActive(false);
+            OnClose();
         }
     }
 
+    // Puts the chest back as it was, so it opens again when shown again.
     public void OnClose()
     {
         anim.gameObject.SetActive(true);
 		anim.Play("idle");
         present.SetActive(false);
         gameObject.SetActive(false);
+        canOpen = true;
+        canClose = false;
     }
     /// <summary>
     /// This waits for the open animation, then grants the coins. A mission chest gives a fixed

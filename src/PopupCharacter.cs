@@ -131,7 +131,7 @@ public class PopupCharacter : MonoBehaviour
 				nextUpgrade.text += CustomLocalization.Get ("armor").Replace ("[VALUE]", data.listLevel [currentUpgrade - 1].abilityRate.ToString ());
 				break;
 			case "TIME CONTROL":
-				nextUpgrade.text += CustomLocalization.Get ("armor").Replace ("[VALUE]", data.listLevel [currentUpgrade - 1].abilityRate.ToString ());
+				nextUpgrade.text += CustomLocalization.Get ("time_control").Replace ("[VALUE]", data.listLevel [currentUpgrade - 1].abilityRate.ToString ());
 				break;
 			case "CRITICAL":
 				nextUpgrade.text += CustomLocalization.Get ("kill").Replace ("[VALUE]", (data.listLevel [currentUpgrade - 1].abilityRate * 100).ToString ());

@@ -15,7 +15,8 @@ public class lightScript : MonoBehaviour {
     void Update () {
         if (Impact == true)
         {
-            gameObject.GetComponent<Light>().intensity -= 1 / Time.deltaTime * Sqr * 0.0001f;
+            // Per second as the old per-frame step gave it at 60 fps (60 * 60 * 0.0001), whatever the frame rate.
+            gameObject.GetComponent<Light>().intensity -= Time.deltaTime * Sqr * 0.36f;
             if (gameObject.GetComponent<Light>().intensity <= 0)
             {
                 Destroy(gameObject);

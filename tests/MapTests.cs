@@ -365,6 +365,14 @@ public class MapTests : GameTest
         ObscuredPrefs.SetString("LastLoginDay", "2000-01-01");
         Build<NetWorkControl>(null);
         Until(() => calls == 3);
+        Assert.Equal("2/3", row.progressTxt.text);
+
+        // A claim runs Load again; once the row is gone, a later time fetch leaves it alone.
+        row.Load();
+        UnityEngine.Object.Destroy(row.gameObject);
+        ObscuredPrefs.SetString("LastLoginDay", "2000-01-01");
+        Build<NetWorkControl>(null);
+        Until(() => calls == 4);
         NetWorkControl.On_GetTime -= seen;
         Assert.Equal("2/3", row.progressTxt.text);
     }
@@ -549,6 +557,9 @@ public class MapTests : GameTest
         Assert.True(Playing("box_done"));
         chest.OnClickOpen();
         Assert.False(chest.gameObject.activeSelf);
+        chest.gameObject.SetActive(true);
+        chest.OnClickOpen();
+        Assert.True(chest.gameObject.activeSelf);
     }
 
     [Fact]

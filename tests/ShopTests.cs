@@ -107,6 +107,12 @@ public class ShopTests : GameTest
         Assert.Equal("Paul", popup.nameTxt.text);
         Assert.True(popup.characters[(int)PAUL].activeSelf && popup.btUpgrade.activeSelf && !popup.btUnlock.activeSelf);
         Assert.Equal(N(600), popup.price.text);
+        PlayerLevelData lv = GameData.GetInstance().listChar["PAUL"].listLevel[0];
+        string had = lv.abilityType;
+        lv.abilityType = "TIME CONTROL";
+        paul.OnClickInfo();
+        lv.abilityType = had;
+        Assert.Equal("TIME CONTROL lv.1: Slows time for " + lv.abilityRate + "s", popup.nextUpgrade.text);
 
         storm.OnClickInfo();
         Assert.Equal("Storm Trooper", popup.nameTxt.text);

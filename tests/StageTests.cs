@@ -408,6 +408,10 @@ public class StageTests : GameTest
         var light = Build<lightScript>(l => l.gameObject.AddComponent<Light>());
         Host.Step();
         Assert.InRange(light.GetComponent<Light>().intensity, 6f, 6.99f);
+        Time.timeScale = 0;
+        Host.Step();
+        Time.timeScale = 1;
+        Assert.True(light != null);
         var order = Build<ChangeOrder>(c => c.render = c.gameObject.AddComponent<TrailRenderer>());
         var spark = Go("Spark");
         var loop = Build<loopScript>(l => { l.chosenEffect = spark; l.transform.position = new Vector3(3, 4); });
