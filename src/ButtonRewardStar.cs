@@ -130,7 +130,8 @@ public class ButtonRewardStar : MonoBehaviour
     /// </summary>
     public void OnClaim()
     {
-        RewardStarBoard.instance.notifi.SetActive(false);
+        // The dot stays lit while another reward still waits to be claimed.
+        RewardStarBoard.instance.notifi.SetActive(System.Array.Exists(FindObjectsOfType<ButtonRewardStar>(), b => b != this && b.buttonClaim.activeSelf));
         isClaim = true;
         ObscuredPrefs.SetBool("Claim" + MapDetail.selectedMap + "_" + index, true);
         CoinManager.instance.TotalCoin += totalCoin;

@@ -51,9 +51,8 @@ public class PopupDailyReward : MonoBehaviour
         {
             globalTime = DeviceStatistics.instance.GetCurrentTime();
 
-            // Only the day of the month is compared, so the same date in a later month counts as
-            // already claimed.
-            if (globalTime.Day != globalDay)
+            // The saved day is the date's day number, so the same day of a later month is a new day.
+            if ((globalTime - DateTime.MinValue).Days != globalDay)
             {
                 dayIndex = dayIndex + 1;
                 // After day 7 the cycle goes back to day 1.
@@ -75,7 +74,7 @@ public class PopupDailyReward : MonoBehaviour
 
             for (int i = 0; i < grid.transform.childCount; i++)
             {
-                if (globalTime.Day == globalDay)
+                if ((globalTime - DateTime.MinValue).Days == globalDay)
                 {
                     // When today is already claimed, the third argument is the next day, not the
                     // current one.
@@ -139,7 +138,8 @@ public class PopupDailyReward : MonoBehaviour
             }
         }
 
-        if (!MapController.instance.listView.Contains(gameObject))
+        // A popup that hid itself above stays out of the view list.
+        if (gameObject.activeSelf && !MapController.instance.listView.Contains(gameObject))
         {
             MapController.instance.listView.Add(gameObject);
         }
@@ -166,7 +166,7 @@ public class PopupDailyReward : MonoBehaviour
         // The claim is saved before the reward is given, and the buttons are swapped so it cannot
         // be claimed twice in one session.
         ObscuredPrefs.SetInt("dayReward", dayIndex);
-        ObscuredPrefs.SetInt("globalDayReward", globalTime.Day);
+        ObscuredPrefs.SetInt("globalDayReward", (globalTime - DateTime.MinValue).Days);
         gameObject.SetActive(false);
         packsView.SetActive(true);
         btClaim.SetActive(false);

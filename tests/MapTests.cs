@@ -383,7 +383,7 @@ public class MapTests : GameTest
         Map();
         var fx = Build<EffectSpawn>(e => { e.coin = Off("coin"); e.gem = Off("gem"); e.stamina = Off("stamina"); });
         var ds = Online("j9-device");
-        int today = ds.GetCurrentTime().Day;
+        int today = (ds.GetCurrentTime() - DateTime.MinValue).Days;
         ObscuredPrefs.SetInt("MapTut1", 1);
         ObscuredPrefs.SetInt("dayReward", 1);
         ObscuredPrefs.SetInt("globalDayReward", today % 28 + 1);
