@@ -27,6 +27,9 @@ public class PopupDailyReward : MonoBehaviour
     public GameObject packsView;
 	private float tmp = 0;
 
+    // The date's day number, as "globalDayReward" saves it.
+    private int GlobalDayNumber { get { return (globalTime - DateTime.MinValue).Days; } }
+
     void Awake()
     {
         instance = this;
@@ -52,7 +55,7 @@ public class PopupDailyReward : MonoBehaviour
             globalTime = DeviceStatistics.instance.GetCurrentTime();
 
             // The saved day is the date's day number, so the same day of a later month is a new day.
-            if ((globalTime - DateTime.MinValue).Days != globalDay)
+            if (GlobalDayNumber != globalDay)
             {
                 dayIndex = dayIndex + 1;
                 // After day 7 the cycle goes back to day 1.
@@ -74,7 +77,7 @@ public class PopupDailyReward : MonoBehaviour
 
             for (int i = 0; i < grid.transform.childCount; i++)
             {
-                if ((globalTime - DateTime.MinValue).Days == globalDay)
+                if (GlobalDayNumber == globalDay)
                 {
                     // When today is already claimed, the third argument is the next day, not the
                     // current one.
@@ -166,7 +169,7 @@ public class PopupDailyReward : MonoBehaviour
         // The claim is saved before the reward is given, and the buttons are swapped so it cannot
         // be claimed twice in one session.
         ObscuredPrefs.SetInt("dayReward", dayIndex);
-        ObscuredPrefs.SetInt("globalDayReward", (globalTime - DateTime.MinValue).Days);
+        ObscuredPrefs.SetInt("globalDayReward", GlobalDayNumber);
         gameObject.SetActive(false);
         packsView.SetActive(true);
         btClaim.SetActive(false);

@@ -57,29 +57,34 @@ namespace UnityEngine
         {
             string proxy = Environment.GetEnvironmentVariable("GAME_WWW_PROXY") ?? "";
             string ca = Environment.GetEnvironmentVariable("GAME_WWW_CA") ?? "";
+            string settings = proxy + "|" + ca;
             lock (gate)
             {
-                if (client == null || clientSettings != proxy + "|" + ca)
+                if (client == null || clientSettings != settings)
                 {
                     var handler = new HttpClientHandler();
                     if (proxy.Length > 0) { handler.Proxy = new WebProxy(proxy); handler.UseProxy = true; }
                     else handler.UseProxy = false;
-                    if (ca.Length > 0) handler.ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) => Trusted(certificate, errors, ca);
+                    if (ca.Length > 0)
+                    {
+                        X509Certificate2 root = X509CertificateLoader.LoadCertificateFromFile(ca);
+                        handler.ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) => Trusted(certificate, errors, root);
+                    }
                     client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(30) };
-                    clientSettings = proxy + "|" + ca;
+                    clientSettings = settings;
                 }
                 return client;
             }
         }
 
-        /// <summary>Valid for the host asked, and chained to the system's roots or to the one in ca.</summary>
-        static bool Trusted(X509Certificate2 certificate, SslPolicyErrors errors, string ca)
+        /// <summary>Valid for the host asked, and chained to the system's roots or to root.</summary>
+        static bool Trusted(X509Certificate2 certificate, SslPolicyErrors errors, X509Certificate2 root)
         {
             if (errors != SslPolicyErrors.RemoteCertificateChainErrors) return errors == SslPolicyErrors.None;
             using (var chain = new X509Chain())
             {
                 chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
-                chain.ChainPolicy.CustomTrustStore.Add(X509CertificateLoader.LoadCertificateFromFile(ca));
+                chain.ChainPolicy.CustomTrustStore.Add(root);
                 chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
                 return chain.Build(certificate);
             }
