@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The map screen's jobs (J5–J13, J18, J25's popups) and the rules they rest on.</summary>
+/// <summary>The map screen's jobs, its popups among them, and the rules they rest on.</summary>
 public class MapTests : GameTest
 {
     public MapTests()

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static PlayerData.TYPE;
 
-/// <summary>The shop's jobs (J14–J17) and the rules they rest on.</summary>
+/// <summary>The shop's jobs and the rules they rest on.</summary>
 public class ShopTests : GameTest
 {
     readonly Sprite cur = S("cur"), up = S("up"), empty = S("empty"), coin = S("coin"), gem = S("gem");
@@ -80,7 +80,7 @@ public class ShopTests : GameTest
     ItemHero Hero(PlayerData.TYPE t) { return view.heroes.First(h => h.playerType == t); }
 
     [Fact]
-    public void J14_HeroList_SelectsSavedHero_OpensCardsAndPopups()
+    public void HeroList_SelectsSavedHero_OpensCardsAndPopups()
     {
         PlayerData.UnLock(PAUL);
         PlayerData.SetIndex((int)PAUL);
@@ -135,7 +135,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J15_Upgrade_TakesCoins_SavesLevel_RedrawsCardAndBlocks()
+    public void Upgrade_TakesCoins_SavesLevel_RedrawsCardAndBlocks()
     {
         PlayerData.UnLock(PAUL);
         coins.TotalCoin = 1000;
@@ -156,7 +156,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J15_Unlock_WithGems_UnlocksAndSelectsHero()
+    public void Unlock_WithGems_UnlocksAndSelectsHero()
     {
         CoinManager.AddGem(60);
         HeroTab(DEFAULT, STORM);
@@ -175,7 +175,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J15_TooPoor_NeitherUpgradesNorUnlocks()
+    public void TooPoor_NeitherUpgradesNorUnlocks()
     {
         PlayerData.UnLock(PAUL);
         coins.TotalCoin = 100;
@@ -196,7 +196,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J15_Tutorial_UpgradesPaulFree_AndMovesToStep25()
+    public void Tutorial_UpgradesPaulFree_AndMovesToStep25()
     {
         PlayerData.UnLock(PAUL);
         TalkDialogShop.tutUpgrade = true;
@@ -226,7 +226,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J16_HeroToggles_ShowDetail_SaveOnlyUnlockedHero()
+    public void HeroToggles_ShowDetail_SaveOnlyUnlockedHero()
     {
         PlayerData.UnLock(IRON);
         PlayerData.SetIndex((int)IRON);
@@ -262,7 +262,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J17_Ability_BuysWithEnoughCoins_RefusedWithout_InfoOpensDetail()
+    public void Ability_BuysWithEnoughCoins_RefusedWithout_InfoOpensDetail()
     {
         coins.TotalCoin = 3000;
         var av = Build<AbilityView>(v => { v.detail = Off("detail"); v.nameTxt = Part<Text>(); v.levelTxt = Part<Text>(); });

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-/// <summary>The stage's jobs (J19–J26): a started GameManager, the player, pools, enemies and effects.</summary>
+/// <summary>The stage's jobs: a started GameManager, the player, pools, enemies and effects.</summary>
 public class StageTests : GameTest
 {
     public StageTests() { GameManager.IsDailyQuest = false; }
@@ -61,7 +61,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J19_KillsChargeTheGun_PressSpendsIt_ThenChargingRestarts()
+    public void KillsChargeTheGun_PressSpendsIt_ThenChargingRestarts()
     {
         var p = Stage();
         p.InitGunData(GunData.TYPE.ROCKET);
@@ -96,7 +96,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J19_ChooserClosesWithOneGun_AndGivesTheChosenOfTwo()
+    public void ChooserClosesWithOneGun_AndGivesTheChosenOfTwo()
     {
         var p = Stage();
         GunData.Unlock(GunData.TYPE.ROCKET);
@@ -123,7 +123,7 @@ public class StageTests : GameTest
     [Theory]
     [InlineData(PlayerData.TYPE.DEFAULT, 2f)]
     [InlineData(PlayerData.TYPE.KAMEN, 1.8f)]
-    public void J20_DashCoolsDown_ShorterForAFlashHero(PlayerData.TYPE hero, float cooldown)
+    public void DashCoolsDown_ShorterForAFlashHero(PlayerData.TYPE hero, float cooldown)
     {
         PlayerData.SetIndex((int)hero);
         var p = Stage();
@@ -149,7 +149,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J21_EachPickUpGivesItsPower_ExpiresAfter10s_NoHeartInEndless()
+    public void EachPickUpGivesItsPower_ExpiresAfter10s_NoHeartInEndless()
     {
         var p = Stage();
         var names = new[] { "PowerupBullet", "PowerupEnergy", "PowerupShield", "PowerupHealth" };
@@ -214,7 +214,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J22_ReflexBulletBouncesUpToItsLimit()
+    public void ReflexBulletBouncesUpToItsLimit()
     {
         var p = Stage();
         p.InitGunData(GunData.TYPE.ROCKET);
@@ -243,7 +243,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J22_EnemyKilledByABulletCountsAKill_AndGoesBackToItsPool()
+    public void EnemyKilledByABulletCountsAKill_AndGoesBackToItsPool()
     {
         var p = Stage();
         p.InitGunData(GunData.TYPE.ROCKET);
@@ -267,7 +267,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J23_BugWalksTurns_AttackSpawnsTwo_DeathSpawnsTwo()
+    public void BugWalksTurns_AttackSpawnsTwo_DeathSpawnsTwo()
     {
         Stage();
         var enemies = Pool("Enemy", Prefab("SMALL_BLUE", typeof(NormalEnemy), typeof(Rigidbody2D)));
@@ -320,7 +320,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J24_CameraFollowsWithinItsDeadZoneAndTheBackground()
+    public void CameraFollowsWithinItsDeadZoneAndTheBackground()
     {
         var p = Stage();
         var cam = Camera(p);
@@ -336,7 +336,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J24_LastHeartLost_GameOverZoomsGreysAndSlowsTime()
+    public void LastHeartLost_GameOverZoomsGreysAndSlowsTime()
     {
         var p = Stage();
         var cam = Camera(p);
@@ -352,7 +352,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J25_ChatBubbleShowsThenFades()
+    public void ChatBubbleShowsThenFades()
     {
         var chat = Build<ChatDialog>(c =>
         {
@@ -375,7 +375,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J25_ButtonAnimSoundAndTutorialArrows()
+    public void ButtonAnimSoundAndTutorialArrows()
     {
         var anim = Build<ButtonAnim>(b => b.anim = Part<Animator>());
         anim.On_Press();
@@ -398,7 +398,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J26_Effects()
+    public void EffectsTurnFadeSortLoopAndScale()
     {
         var ice = Part<IceEffect>();
         var turns = Enumerable.Range(0, 20).Select(i => { ice.gameObject.SetActive(false); ice.gameObject.SetActive(true); return ice.transform.eulerAngles; }).ToArray();

@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The store, backup and restore jobs (J1–J4) and the saved-progress rules they rest on.</summary>
+/// <summary>The store, backup and restore jobs and the saved-progress rules they rest on.</summary>
 public class StoreAndProfileTests : GameTest, System.IDisposable
 {
     static string completed, failed;
@@ -48,7 +48,7 @@ public class StoreAndProfileTests : GameTest, System.IDisposable
         return o;
     }
 
-    [Fact] // J1
+    [Fact]
     public void StoreDeclinesAnUnpaidPurchaseAndGrantsAPaidOne()
     {
         IapManager iap = Store();
@@ -76,7 +76,7 @@ public class StoreAndProfileTests : GameTest, System.IDisposable
         Assert.Contains("Not supported on this platform", Logged(iap.RestorePurchases));
     }
 
-    [Fact] // J2
+    [Fact]
     public void StoreButtonsShowPriceAndTurnActiveOrBoughtAfterTheirPayment()
     {
         Store();
@@ -111,7 +111,7 @@ public class StoreAndProfileTests : GameTest, System.IDisposable
         Assert.False(PlayerData.IsLock(PlayerData.TYPE.KAMEN));
     }
 
-    [Fact] // J3
+    [Fact]
     public void BackUpPostsTheWholeProfileForAFacebookUserOnly()
     {
         GameServerStore store = StartServer();
@@ -135,7 +135,7 @@ public class StoreAndProfileTests : GameTest, System.IDisposable
         Assert.Equal(new[] { "1", "2" }, xml.Element("listDoneStage").Elements().Select(s => s.Element("index").Value));
     }
 
-    [Fact] // J4
+    [Fact]
     public void ReadDataRestoresTheSavedProgressOnAClearedSave()
     {
         ObscuredPrefs.SetInt("Coin", 900);
