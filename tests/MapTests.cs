@@ -17,15 +17,15 @@ public class MapTests : GameTest
         GameManager.IsDailyQuest = false;
     }
 
-    static UILabel L() { return Part<UILabel>(); }
-    static Text T() { return Part<Text>(); }
+    static UILabel Label() { return Part<UILabel>(); }
+    static Text UiText() { return Part<Text>(); }
     static GameObject Off(string name, GameObject parent = null) { var g = Go(name, parent); g.SetActive(false); return g; }
     static GameObject[] Gos(int n, GameObject parent = null) { return Enumerable.Range(0, n).Select(i => Go("g" + i, parent)).ToArray(); }
     static int Coin { get { return CoinManager.instance.TotalCoin; } }
     static int Gems { get { return CoinManager.instance.TotalCrystal; } }
     static int Stamina { get { return ObscuredPrefs.GetInt("STAMINA", 8); } }
     static void Until(Func<bool> done) { Assert.True(Host.RunUntil(done)); }
-    static Sprite S(string name) { return new Sprite(name, new Rect(0, 0, 80, 80)); }
+    static Sprite NamedSprite(string name) { return new Sprite(name, new Rect(0, 0, 80, 80)); }
     static bool Playing(string clip) { return SoundManager.instance.sounds.First(a => a.name == clip).isPlaying; }
 
     /// <summary>The map scene's managers: coins, stamina, selection, sounds and the loading screen.</summary>
@@ -87,7 +87,7 @@ public class MapTests : GameTest
             b.index = index;
             b.stars = Gos(3, b.gameObject);
             b.bg = Part<Image>(b.gameObject);
-            b.normalStage = S("normal"); b.lockStage = S("lock"); b.bossStage = S("boss");
+            b.normalStage = NamedSprite("normal"); b.lockStage = NamedSprite("lock"); b.bossStage = NamedSprite("boss");
             b.btName = Part<Text>(b.gameObject);
             b.widget = b.gameObject.AddComponent<CanvasGroup>();
             b.starHide = Go("starHide", b.gameObject);
@@ -127,7 +127,7 @@ public class MapTests : GameTest
         {
             a.type = type;
             a.gameObject.AddComponent<UISprite>();
-            a.missionName = L(); a.missionDes = L(); a.missionValue = L(); a.status = L(); a.progressTxt = L();
+            a.missionName = Label(); a.missionDes = Label(); a.missionValue = Label(); a.status = Label(); a.progressTxt = Label();
             a.progress = Part<UISprite>();
             a.btClaim = Part<UIButton>().gameObject;
             a.starLevels = Gos(3);
@@ -139,7 +139,7 @@ public class MapTests : GameTest
     {
         return Build<PopupDailyReward>(p =>
         {
-            p.countDownText = T();
+            p.countDownText = UiText();
             p.btClaim = Go("claim");
             p.btBack = Go("back");
             p.packsView = Off("packs");
@@ -150,7 +150,7 @@ public class MapTests : GameTest
                 {
                     d.value = i == 1 ? 5 : 100 * (i + 1);
                     d.rewardType = i == 1 ? ButtonDailyReward.REWARD_TYPE.STAMINA : ButtonDailyReward.REWARD_TYPE.COIN;
-                    d.dayText = T();
+                    d.dayText = UiText();
                     d.valueText = Part<Text>(Go("value"));
                     d.icon = Part<Image>();
                     d.canvasGroup = d.gameObject.AddComponent<CanvasGroup>();
@@ -449,7 +449,7 @@ public class MapTests : GameTest
         var gifts = ((BtGif.GIFT_TYPE[])Enum.GetValues(typeof(BtGif.GIFT_TYPE))).Take(9).Select(t => Build<BtGif>(g =>
         {
             g._type = t;
-            g.text = L();
+            g.text = Label();
             g.icon = Part<UISprite>();
             g.gameObject.AddComponent<TweenAlpha>();
         })).ToArray();
@@ -460,7 +460,7 @@ public class MapTests : GameTest
             s.BtStart = Go("start");
             s.inGame = Off("inGame");
             s.anim = s.gameObject.AddComponent<Animator>();
-            s.effectTxt = L();
+            s.effectTxt = Label();
             s.effectTxt.gameObject.SetActive(false);
             s.content1 = Part<TweenPosition>();
             s.content2 = Part<TweenPosition>();
@@ -495,7 +495,7 @@ public class MapTests : GameTest
             b.requireStars = require;
             b.buttonClaim = Off("claim");
             b.claimed = Off("claimed");
-            b.textCoin = T(); b.textGem = T(); b.textStamina = T();
+            b.textCoin = UiText(); b.textGem = UiText(); b.textStamina = UiText();
         });
     }
 
@@ -537,8 +537,8 @@ public class MapTests : GameTest
             c.chestType = ChestController.CHEST_TYPE.ADS;
             c.anim = Part<Animator>(c.gameObject);
             c.present = Off("present", c.gameObject);
-            c.value = L();
-            c.hint = L();
+            c.value = Label();
+            c.hint = Label();
         });
         int coins = Coin;
         chest.OnClickOpen();
@@ -579,11 +579,11 @@ public class MapTests : GameTest
             b.content = Go("content");
             b.content.AddComponent<TweenPosition>();
             b.anim = Part<InterfaceAnimManager>();
-            b.heroes = Enumerable.Range(0, 9).Select(i => S("hero" + i)).ToArray();
-            b.gunes = Enumerable.Range(0, 5).Select(i => S("gun" + i)).ToArray();
+            b.heroes = Enumerable.Range(0, 9).Select(i => NamedSprite("hero" + i)).ToArray();
+            b.gunes = Enumerable.Range(0, 5).Select(i => NamedSprite("gun" + i)).ToArray();
             b.heroImage = Part<Image>();
             b.gunImage = Part<Image>();
-            b.stageName = T(); b.heroName = T(); b.heroLevel = T(); b.heroSpecial = T(); b.gunName = T(); b.gunDes = T();
+            b.stageName = UiText(); b.heroName = UiText(); b.heroLevel = UiText(); b.heroSpecial = UiText(); b.gunName = UiText(); b.gunDes = UiText();
             b.heroHealth = Go("health").transform;
             Gos(8, b.heroHealth.gameObject);
         });
@@ -606,7 +606,7 @@ public class MapTests : GameTest
 
     static BtHighScore ScoreRow(int value, GameObject grid)
     {
-        return Build<BtHighScore>(r => { r.value = value; r.index = L(); r.name = L(); r.score = L(); r.avatar = Part<UITexture>(); }, grid);
+        return Build<BtHighScore>(r => { r.value = value; r.index = Label(); r.name = Label(); r.score = Label(); r.avatar = Part<UITexture>(); }, grid);
     }
 
     [Fact]
@@ -634,7 +634,7 @@ public class MapTests : GameTest
         {
             p.gameObject.AddComponent<TweenAlpha>();
             p.gameObject.AddComponent<TweenScale>();
-            p.title = L();
+            p.title = Label();
         });
         popup.OnActive(0);
         Assert.Equal("Not Enough Coins", popup.title.text);

@@ -9,7 +9,7 @@ using static PlayerData.TYPE;
 /// <summary>The shop's jobs and the rules they rest on.</summary>
 public class ShopTests : GameTest
 {
-    readonly Sprite cur = S("cur"), up = S("up"), empty = S("empty"), coin = S("coin"), gem = S("gem");
+    readonly Sprite cur = NamedSprite("cur"), up = NamedSprite("up"), empty = NamedSprite("empty"), coin = NamedSprite("coin"), gem = NamedSprite("gem");
     readonly CoinManager coins;
     ShopController shop;
     PopupCharacter popup;
@@ -22,10 +22,10 @@ public class ShopTests : GameTest
         shop = Build<ShopController>(s => s.targetView = Off("gems"));
     }
 
-    static Sprite S(string name) { return new Sprite(name, new Rect(0, 0, 8, 8)); }
+    static Sprite NamedSprite(string name) { return new Sprite(name, new Rect(0, 0, 8, 8)); }
     static GameObject Off(string name) { var g = Go(name); g.SetActive(false); return g; }
     static GameObject[] Gos(int n, GameObject parent = null) { return Enumerable.Range(0, n).Select(i => Go("g" + i, parent)).ToArray(); }
-    static string N(int n) { return n.ToString("N0"); }
+    static string Grouped(int n) { return n.ToString("N0"); }
 
     static T Card<T>(string name) where T : ItemShop
     {
@@ -106,7 +106,7 @@ public class ShopTests : GameTest
         Assert.Same(popup.gameObject, shop.popupView);
         Assert.Equal("Paul", popup.nameTxt.text);
         Assert.True(popup.characters[(int)PAUL].activeSelf && popup.btUpgrade.activeSelf && !popup.btUnlock.activeSelf);
-        Assert.Equal(N(600), popup.price.text);
+        Assert.Equal(Grouped(600), popup.price.text);
         PlayerLevelData lv = GameData.GetInstance().listChar["PAUL"].listLevel[0];
         string had = lv.abilityType;
         lv.abilityType = "TIME CONTROL";
@@ -147,7 +147,7 @@ public class ShopTests : GameTest
         Assert.Equal(400, coins.TotalCoin);
         Assert.Equal(1, PlayerData.GetUpgradeTime(PAUL));
         Assert.Equal("Lv.2", Hero(PAUL).botText.text);
-        Assert.Equal(N(1200), popup.price.text);
+        Assert.Equal(Grouped(1200), popup.price.text);
         Assert.True(popup.btUpgradeDis.activeSelf);
         // Health 2 now, 3 after the next upgrade.
         var health = Enumerable.Range(0, 6).Select(i => popup.grid[0].transform.GetChild(i).GetComponent<BlockStat>().block.sprite);
@@ -255,8 +255,8 @@ public class ShopTests : GameTest
         var a = Card<ItemAbility>(type.ToString());
         a.abilityType = type;
         a.bgbuy = Go();
-        a.btEnable = S("on");
-        a.btDisable = S("off");
+        a.btEnable = NamedSprite("on");
+        a.btDisable = NamedSprite("off");
         Host.Step();
         return a;
     }
@@ -269,7 +269,7 @@ public class ShopTests : GameTest
         var luck = Ability(ItemAbility.ABILITY_TYPE.LUCK);
         Image buy = luck.btSelected.transform.GetChild(0).GetComponent<Image>();
         Assert.Equal("Luck", luck.nameTxt.text);
-        Assert.Equal(N(2000), luck.unlockValue.text);
+        Assert.Equal(Grouped(2000), luck.unlockValue.text);
         Assert.Same(luck.btEnable, buy.sprite);
         Assert.Equal("Not activated", luck.botText.text);
 
@@ -277,7 +277,7 @@ public class ShopTests : GameTest
         Assert.Equal(1000, coins.TotalCoin);
         Assert.Equal(1, ItemAbility.GetUpgradeTime(ItemAbility.ABILITY_TYPE.LUCK));
         Assert.Equal("Luck\nLv.1", luck.nameTxt.text);
-        Assert.Equal(N(5000), luck.unlockValue.text);
+        Assert.Equal(Grouped(5000), luck.unlockValue.text);
         Assert.Same(luck.btDisable, buy.sprite);
         Assert.Equal("Activated", luck.botText.text);
 
