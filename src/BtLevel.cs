@@ -139,25 +139,25 @@ public class BtLevel : MonoBehaviour
 
     void HighScoreProgress1(string txt)
     {
-        JSONNode topics = JSON.Parse(txt);
+        JSONNode json = JSON.Parse(txt);
         if (FB.IsLoggedIn == true)
         {
             btLogin.SetActive(false);
-            int position = topics["my_info"]["position"].AsInt;
+            int position = json["my_info"]["position"].AsInt;
             currentUser.gameObject.SetActive(true);
-            currentUser.InitPlayerPosition(position.ToString(), topics["my_info"]["data"].Value, "none");
+            currentUser.InitPlayerPosition(position.ToString(), json["my_info"]["data"].Value, "none");
         }
     }
 
     void HighScoreProgress(string txt)
     {
-        JSONNode topics = JSON.Parse(txt);
+        JSONNode json = JSON.Parse(txt);
         if (FB.IsLoggedIn == true)
         {
             btLogin.SetActive(false);
-            int position = topics["my_info"]["position"].AsInt;
+            int position = json["my_info"]["position"].AsInt;
             currentUser.gameObject.SetActive(true);
-            currentUser.InitPlayerPosition(position.ToString(), topics["my_info"]["data"].Value, topics["my_info"]["country"].Value);
+            currentUser.InitPlayerPosition(position.ToString(), json["my_info"]["data"].Value, json["my_info"]["country"].Value);
         }
         else
         {
@@ -166,9 +166,9 @@ public class BtLevel : MonoBehaviour
 
         // Each leaderboard entry adds a new row under grid, ranked from 1; rows are never removed
         // here.
-        for (int i = 0; i < topics["leaderboard"].Count; i++)
+        for (int i = 0; i < json["leaderboard"].Count; i++)
         {
-            JSONNode d = topics["leaderboard"][i];
+            JSONNode d = json["leaderboard"][i];
             GameObject o = NGUITools.AddChild(this.grid, this.friendPrefab);
             o.SetActive(true);
             o.GetComponent<ScoreItem>().Init(d["facebook_id"].Value, d["data"].Value, d["user_name"].Value, (i + 1).ToString(), d["country"].Value);

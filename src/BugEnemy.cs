@@ -86,12 +86,12 @@ public class BugEnemy : Enemy
             return;
         }
         // One child goes left and one right at speed 1 from attackPoint.
-        Transform transform = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);
-        transform.GetComponent<NormalEnemy>().Init(Enemy.SIZE.SMALL, Enemy.DIRECTION.LEFT);
-        transform.GetComponent<Rigidbody2D>().velocity = -Vector2.right;
-        transform = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);
-        transform.GetComponent<Enemy>().Init(Enemy.SIZE.SMALL, Enemy.DIRECTION.RIGHT);
-        transform.GetComponent<Rigidbody2D>().velocity = Vector2.right;
+        Transform spawned = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);
+        spawned.GetComponent<NormalEnemy>().Init(Enemy.SIZE.SMALL, Enemy.DIRECTION.LEFT);
+        spawned.GetComponent<Rigidbody2D>().velocity = -Vector2.right;
+        spawned = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);
+        spawned.GetComponent<Enemy>().Init(Enemy.SIZE.SMALL, Enemy.DIRECTION.RIGHT);
+        spawned.GetComponent<Rigidbody2D>().velocity = Vector2.right;
     }
 
     /// <summary>
@@ -107,16 +107,16 @@ public class BugEnemy : Enemy
 
     protected virtual void SpawnDeath()
     {
-        Transform transform = MyPool.SpawnObj("Effect", "BugEff", this.model.transform.position, Quaternion.identity);
-        transform = MyPool.SpawnObj("Effect", "RocksNormal", base.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity);
-        transform.GetComponent<ParticleColor>().InitColor(new Color32(8, 123, 123, 255), new Color32(61, 55, 135, 255));
+        Transform spawned = MyPool.SpawnObj("Effect", "BugEff", this.model.transform.position, Quaternion.identity);
+        spawned = MyPool.SpawnObj("Effect", "RocksNormal", base.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity);
+        spawned.GetComponent<ParticleColor>().InitColor(new Color32(8, 123, 123, 255), new Color32(61, 55, 135, 255));
         // The death children call ActiveMove at once, so they skip the 1-second wait.
-        transform = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);
-        transform.GetComponent<NormalEnemy>().Init(Enemy.SIZE.SMALL, Enemy.DIRECTION.LEFT);
-        transform.GetComponent<NormalEnemy>().ActiveMove();
-        transform = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);
-        transform.GetComponent<Enemy>().Init(Enemy.SIZE.SMALL, Enemy.DIRECTION.RIGHT);
-        transform.GetComponent<NormalEnemy>().ActiveMove();
+        spawned = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);
+        spawned.GetComponent<NormalEnemy>().Init(Enemy.SIZE.SMALL, Enemy.DIRECTION.LEFT);
+        spawned.GetComponent<NormalEnemy>().ActiveMove();
+        spawned = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);
+        spawned.GetComponent<Enemy>().Init(Enemy.SIZE.SMALL, Enemy.DIRECTION.RIGHT);
+        spawned.GetComponent<NormalEnemy>().ActiveMove();
     }
 
     public Transform attackPoint;

@@ -195,26 +195,26 @@ public class ButtonLevel : MonoBehaviour
     {
      
 
-        JSONNode jSON = JSON.Parse(txt);
+        JSONNode json = JSON.Parse(txt);
       
         if (FB.IsLoggedIn)
         {
             btLogin.SetActive(false);
-            int myscore = jSON["my_info"]["position"].AsInt;
+            int position = json["my_info"]["position"].AsInt;
             currentUser.gameObject.SetActive(true);
-            currentUser.InitPlayerPosition(myscore.ToString(), jSON["my_info"]["data"].Value, "none");
+            currentUser.InitPlayerPosition(position.ToString(), json["my_info"]["data"].Value, "none");
         }
     }
     void HighScoreProgress(string txt)
     {
-        JSONNode jSON = JSON.Parse(txt);
+        JSONNode json = JSON.Parse(txt);
      
         if (FB.IsLoggedIn)
         {
             btLogin.SetActive(false);
-            int myscore = jSON["my_info"]["position"].AsInt;
+            int position = json["my_info"]["position"].AsInt;
             currentUser.gameObject.SetActive(true);
-            currentUser.InitPlayerPosition(myscore.ToString(), jSON["my_info"]["data"].Value, jSON["my_info"]["country"].Value);
+            currentUser.InitPlayerPosition(position.ToString(), json["my_info"]["data"].Value, json["my_info"]["country"].Value);
         }
 
         else
@@ -223,9 +223,9 @@ public class ButtonLevel : MonoBehaviour
         }
 
         // The rank shown is the position in the returned list, starting at 1.
-        for (int i = 0; i < jSON["leaderboard"].Count; i++)
+        for (int i = 0; i < json["leaderboard"].Count; i++)
         {
-            var item = jSON["leaderboard"][i];
+            var item = json["leaderboard"][i];
             GameObject go = Instantiate(friendPrefab, grid.transform);
             go.SetActive(true);
             go.GetComponent<ScoreItem1>().Init(item["facebook_id"].Value, item["data"].Value, item["user_name"].Value, (i + 1).ToString(), item["country"].Value);

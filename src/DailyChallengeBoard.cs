@@ -42,9 +42,9 @@ public class DailyChallengeBoard : MonoBehaviour
         heroImage.SetNativeSize();
         // The sprite index also serves as the PlayerData.TYPE value, so the heroes array must
         // follow the enum order.
-        PlayerData.TYPE hTypr = (PlayerData.TYPE)hIndex;
-        PlayerDataConstant hCon = GameData.GetInstance().listChar[hTypr.ToString()];
-        heroName.text = Constant.GetHeroName(hTypr);
+        PlayerData.TYPE hType = (PlayerData.TYPE)hIndex;
+        PlayerDataConstant hCon = GameData.GetInstance().listChar[hType.ToString()];
+        heroName.text = Constant.GetHeroName(hType);
         heroLevel.text = CustomLocalization.Get("level") + ": <color=\"#FFAE00FF\">" + hCon.maxUpgrade + "</color>";
         // Shows one health pip per point of health at the hero's top upgrade. listLevel is read at
         // maxUpgrade - 1.
@@ -58,9 +58,9 @@ public class DailyChallengeBoard : MonoBehaviour
         // The gun image is always 90 high and keeps the sprite's aspect. For example, a 180x60
         // sprite becomes 270x90.
         gunImage.rectTransform.sizeDelta = new Vector2(90f * gunes[gIndex].rect.width / gunes[gIndex].rect.height, 90f);
-        GunData.TYPE gTypr = (GunData.TYPE)gIndex;
-        gunName.text = Constant.GetGunName(gTypr).Replace('\n', ' ');
-        gunDes.text = CustomLocalization.Get("ability") + ": <color=\"#FFAE00FF\">" + Constant.GetGunDes(gTypr) + "</color>";
+        GunData.TYPE gType = (GunData.TYPE)gIndex;
+        gunName.text = Constant.GetGunName(gType).Replace('\n', ' ');
+        gunDes.text = CustomLocalization.Get("ability") + ": <color=\"#FFAE00FF\">" + Constant.GetGunDes(gType) + "</color>";
     }
     public void OnDeactive()
     {

@@ -3,8 +3,8 @@ using UnityEngine;
 public class IceEffect : MonoBehaviour {
     void OnEnable()
     {
-        int X = 3 * 60;
-        X *= Random.Range(0, 2);
-        transform.eulerAngles = new Vector3(0, X, Random.Range(0, 360));
+        int angleY = 3 * 60;
+        angleY *= Random.Range(0, 2);
+        transform.eulerAngles = new Vector3(0, angleY, Random.Range(0, 360));
     }
 }

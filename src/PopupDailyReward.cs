@@ -25,7 +25,7 @@ public class PopupDailyReward : MonoBehaviour
     private bool getGun;
     private bool getHero;
     public GameObject packsView;
-	private float tmp = 0;
+	private float elapsed = 0;
 
     // The date's day number, as "globalDayReward" saves it.
     private int GlobalDayNumber { get { return (globalTime - DateTime.MinValue).Days; } }
@@ -105,8 +105,8 @@ public class PopupDailyReward : MonoBehaviour
 
             // Midnight after globalTime minus globalTime gives the time left until the next
             // reward.
-            DateTime todayLocalTime = globalTime.Subtract(new TimeSpan(globalTime.Hour, globalTime.Minute, globalTime.Second)).AddDays(1);
-            nextDay = todayLocalTime - globalTime;
+            DateTime nextMidnight = globalTime.Subtract(new TimeSpan(globalTime.Hour, globalTime.Minute, globalTime.Second)).AddDays(1);
+            nextDay = nextMidnight - globalTime;
         }else
         {
             btBack.SetActive(true);
@@ -152,14 +152,14 @@ public class PopupDailyReward : MonoBehaviour
     {
 		if (NetWorkControl.instance.internetConnection)
         {
-            tmp += Time.deltaTime;
+            elapsed += Time.deltaTime;
 
             // The countdown text is refreshed about once a second; subtracting the second keeps
             // leftover time.
-            if(tmp > 1f) {
+            if(elapsed > 1f) {
                 nextDay = DeviceStatistics.instance.GetNextDayTime();
                 countDownText.text = CustomLocalization.Get("next_reward") + ": <color=\"#42d7f4\">" + nextDay.Hours.ToString("00") + ":" + nextDay.Minutes.ToString("00") + ":" + nextDay.Seconds.ToString("00") + "</color>";
-                tmp -= 1.0f;
+                elapsed -= 1.0f;
             }
         }
     }
