@@ -33,7 +33,6 @@ public class BtPack : ButtonMuaBan
         // The base handler runs first, then a payment for this pack switches the button to its bought state.
         base.IapManager__OnCompletePayment(giaID);
         if (giaID != IDvatpham) return;
-        CanvasGroup a = base.GetComponent<CanvasGroup>();
         this.isBuy = true;
 
         giaText.text = "<color=\"green\">Bought</color>";

@@ -10,7 +10,6 @@ public class BtPackSale : MonoBehaviour
 
     public void Init(string price)
     {
-        string text = "Loading";
 		newPrice.text = IapManager.Instance.GetProductLocalizePrice(price);
     }
 

@@ -107,8 +107,8 @@ public class BugEnemy : Enemy
 
     protected virtual void SpawnDeath()
     {
-        Transform spawned = MyPool.SpawnObj("Effect", "BugEff", this.model.transform.position, Quaternion.identity);
-        spawned = MyPool.SpawnObj("Effect", "RocksNormal", base.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity);
+        MyPool.SpawnObj("Effect", "BugEff", this.model.transform.position, Quaternion.identity);
+        Transform spawned = MyPool.SpawnObj("Effect", "RocksNormal", base.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity);
         spawned.GetComponent<ParticleColor>().InitColor(new Color32(8, 123, 123, 255), new Color32(61, 55, 135, 255));
         // The death children call ActiveMove at once, so they skip the 1-second wait.
         spawned = MyPool.SpawnObj("Enemy", Enemy.TYPE.SMALL_BLUE.ToString(), this.attackPoint.position, Quaternion.identity);

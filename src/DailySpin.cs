@@ -75,8 +75,8 @@ public class DailySpin : MonoBehaviour
     public Vector3 ConvertIndex(int index)
     {
         Vector3 result = Vector3.zero;
-        result.y = ((int)(index / 3) - 1) * 85;
-        result.x = ((int)(index % 3) - 1) * 85;
+        result.y = (index / 3 - 1) * 85;
+        result.x = (index % 3 - 1) * 85;
         return result;
     }
     /// <summary>

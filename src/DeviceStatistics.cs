@@ -37,8 +37,7 @@ public class DeviceStatistics : MonoBehaviour {
 		AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
 		AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
-		string android_id = secure.CallStatic<string>("getString", contentResolver, "android_id");
-		androidID = android_id;
+		androidID = secure.CallStatic<string>("getString", contentResolver, "android_id");
 		PushInfo();
     }
 
@@ -197,13 +196,9 @@ public class DeviceStatistics : MonoBehaviour {
 		string data = aPro.SaveProfile ();
 		data = data.Replace ("encoding=\"utf-16\"", "");
 		string fbId = string.Empty;
-		string userName = string.Empty;
-		string email = string.Empty;
 		if (FacebookManager.player != null)
 		{
 			fbId = FacebookManager.player.userID;
-			userName = FacebookManager.player.userName;
-			email = FacebookManager.email;
 		}
 		WWWForm form = new WWWForm();
 		form.AddField("index", "backup");
@@ -236,8 +231,7 @@ public class DeviceStatistics : MonoBehaviour {
 	/// <returns>The current time.</returns>
 	public System.DateTime GetCurrentTime()
 	{
-		System.DateTime realTime = systemTime.AddSeconds(Time.realtimeSinceStartup - timeStartSecond);
-		return realTime;
+		return systemTime.AddSeconds(Time.realtimeSinceStartup - timeStartSecond);
 	}
 
 	/// <summary>

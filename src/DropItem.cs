@@ -71,7 +71,6 @@ public class DropItem : MonoBehaviour {
 
 	public static Transform SpawnItem(ITEM_TYPE aType, Vector3 position)
 	{
-		Transform aTrans = null;
 		string aName = string.Empty;
 		switch (aType) {
 		case ITEM_TYPE.BULLET:
@@ -92,7 +91,7 @@ public class DropItem : MonoBehaviour {
 		}
 		if (Application.loadedLevelName == "Endless" && aType == ITEM_TYPE.HEALTH)
 			return null;
-		aTrans = MyPool.SpawnObj ("Effect", aName, position, Quaternion.identity);
+		Transform aTrans = MyPool.SpawnObj ("Effect", aName, position, Quaternion.identity);
 		aTrans.GetComponent<Rigidbody2D> ().AddForce (new Vector2(Random.Range(-150,150) , Random.Range (0, 300)));
 		return aTrans;
 	}

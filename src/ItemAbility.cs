@@ -82,7 +82,7 @@ public class ItemAbility : ItemShop
             bgbuy.SetActive(true);
             unlockValue.text = Constant.luckyPrice[index].ToString("N0");
             Image btSel = btSelected.transform.GetChild(0).GetComponent<Image>();
-            if ((int)CoinManager.instance.TotalCoin < Constant.luckyPrice[index])
+            if (CoinManager.instance.TotalCoin < Constant.luckyPrice[index])
             {
                 btSel.sprite = btDisable;
             }

@@ -79,7 +79,7 @@ public class PopupCharacter : MonoBehaviour
 			ability.text = CustomLocalization.Get ("ability") + ": None";
 			nextUpgrade.text = CustomLocalization.Get ("no_ability");
 		} else {
-			string upSkill = (data.listLevel [currentUpgrade - 1].abilityType).ToString ();
+			string upSkill = data.listLevel [currentUpgrade - 1].abilityType;
 			ability.text = CustomLocalization.Get ("ability") + ": " + upSkill;
 
 			nextUpgrade.text = upSkill + " lv." + data.listLevel [currentUpgrade - 1].level + ": ";

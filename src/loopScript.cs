@@ -21,7 +21,7 @@ public class loopScript : MonoBehaviour
 
     private IEnumerator EffectLoop()
     {
-        GameObject effectPlayer = Instantiate(chosenEffect, transform.position, transform.rotation) as GameObject;
+        GameObject effectPlayer = Instantiate(chosenEffect, transform.position, transform.rotation);
 
         yield return new WaitForSeconds(loopTimeLimit);
 
