@@ -80,7 +80,7 @@ public class PlayerProfile {
 			}
 		}
 		listAchievement = new List<PlayerAchievement> ();
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < (int)ButtonAchievement.ACHIEVEMENT_TYPE.MAX; i++) {
 			PlayerAchievement aAchie = new PlayerAchievement ();
 			aAchie.type = (ButtonAchievement.ACHIEVEMENT_TYPE)i;
 			aAchie.level = ObscuredPrefs.GetInt ("AchiLevel" + aAchie.type, 0);
@@ -93,7 +93,7 @@ public class PlayerProfile {
 		totalKill = Constant.GetTotalKill ();
 		totalScore = Constant.GetTotalScore ();
 		abilities = new List<PlayerAbility> ();
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < (int)ItemAbility.ABILITY_TYPE.MAX; i++) {
 			int time = ItemAbility.GetUpgradeTime ((ItemAbility.ABILITY_TYPE)i);
 			if (time > 0) {
 				PlayerAbility aAbi = new PlayerAbility ();
