@@ -49,7 +49,7 @@ public static class GameServerProgram
             listen.UseHttps(certificate);
         }));
         WebApplication app = builder.Build();
-        app.MapMethods("/index.php", new[] { "GET", "POST" }, (Func<HttpContext, GameServerStore, Task<IResult>>)Handle);
+        app.MapMethods("/index.php", new[] { "GET", "POST" }, Handle);
         app.StartAsync().GetAwaiter().GetResult();
         return app;
     }

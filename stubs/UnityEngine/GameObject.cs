@@ -87,7 +87,7 @@ namespace UnityEngine
         {
             bool found = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed && Host.Call(c, methodName, value, true)) found = true;
+                if (c is MonoBehaviour && !c.destroyed && Host.Call(c, methodName, value)) found = true;
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }

@@ -34,13 +34,13 @@ namespace UnityEngine
                     if (c is Rigidbody2D body && !c.destroyed && c.go.activeInHierarchy)
                         c.transform.position += (Vector3)(body.velocity * Time.deltaTime);
                 foreach (MonoBehaviour mb in Scripts())
-                    if (Live(mb)) { StartIfDue(mb); if (Live(mb)) Call(mb, "Update", null, false); }
+                    if (Live(mb)) { StartIfDue(mb); if (Live(mb)) Call(mb, "Update", null); }
                 RunTimers();
                 foreach (Coroutine co in coroutines.ToArray())
                     if (!co.done && co.yieldFrame < frame && Ready(co)) Advance(co);
                 coroutines.RemoveAll(c => c.done);
                 foreach (MonoBehaviour mb in Scripts())
-                    if (Live(mb) && mb.started) Call(mb, "LateUpdate", null, false);
+                    if (Live(mb) && mb.started) Call(mb, "LateUpdate", null);
             }
             finally
             {
@@ -104,7 +104,7 @@ namespace UnityEngine
         {
             if (!Live(mb) || mb.started) return;
             mb.started = true;
-            Call(mb, "Start", null, false);
+            Call(mb, "Start", null);
         }
 
         // ---- messages ----
@@ -120,7 +120,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method if the script has it; an exception is logged, as Unity does.</summary>
-        internal static bool Call(Object target, string name, object arg, bool hasArg)
+        internal static bool Call(Object target, string name, object arg)
         {
             MethodInfo m = Find(target.GetType(), name);
             if (m == null) return false;
@@ -169,12 +169,12 @@ namespace UnityEngine
             if (!mb.awoken && mb.go.activeInHierarchy)
             {
                 mb.awoken = true;
-                Call(mb, "Awake", null, false);
+                Call(mb, "Awake", null);
                 if (mb.destroyed) return;
             }
             bool want = mb.awoken && mb.enabledSelf && mb.go.activeInHierarchy;
-            if (want && !mb.enabledCalled) { mb.enabledCalled = true; Call(mb, "OnEnable", null, false); }
-            else if (!want && mb.enabledCalled) { mb.enabledCalled = false; Call(mb, "OnDisable", null, false); }
+            if (want && !mb.enabledCalled) { mb.enabledCalled = true; Call(mb, "OnEnable", null); }
+            else if (!want && mb.enabledCalled) { mb.enabledCalled = false; Call(mb, "OnDisable", null); }
         }
 
         // ---- destroy ----
@@ -195,9 +195,9 @@ namespace UnityEngine
             if (obj is GameObject root) Subtree(root, gos, parts);
             else if (obj is Component comp) parts.Add(comp);
             foreach (Component c in parts)
-                if (c is MonoBehaviour mb && mb.enabledCalled && !mb.destroyed) { mb.enabledCalled = false; Call(mb, "OnDisable", null, false); }
+                if (c is MonoBehaviour mb && mb.enabledCalled && !mb.destroyed) { mb.enabledCalled = false; Call(mb, "OnDisable", null); }
             foreach (Component c in parts)
-                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) { Call(mb, "OnDestroy", null, false); }
+                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) { Call(mb, "OnDestroy", null); }
             foreach (Component c in parts)
             {
                 c.go.components.RemoveAll(x => ReferenceEquals(x, c));
@@ -254,7 +254,7 @@ namespace UnityEngine
             foreach (Timer t in due)
             {
                 if (!timers.Remove(t) || t.target.destroyed) continue;
-                if (!Call(t.target, t.method, null, false))
+                if (!Call(t.target, t.method, null))
                     Debug.LogError("Trying to Invoke method: " + t.target.GetType().Name + "." + t.method + " couldn't be called.");
             }
         }
