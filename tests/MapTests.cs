@@ -19,8 +19,6 @@ public class MapTests : GameTest
 
     static UILabel Label() { return Part<UILabel>(); }
     static Text UiText() { return Part<Text>(); }
-    static GameObject Off(string name, GameObject parent = null) { var g = Go(name, parent); g.SetActive(false); return g; }
-    static GameObject[] Gos(int n, GameObject parent = null) { return Enumerable.Range(0, n).Select(i => Go("g" + i, parent)).ToArray(); }
     static int Coin { get { return CoinManager.instance.TotalCoin; } }
     static int Gems { get { return CoinManager.instance.TotalCrystal; } }
     static int Stamina { get { return ObscuredPrefs.GetInt("STAMINA", 8); } }

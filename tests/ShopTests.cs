@@ -23,8 +23,6 @@ public class ShopTests : GameTest
     }
 
     static Sprite NamedSprite(string name) { return new Sprite(name, new Rect(0, 0, 8, 8)); }
-    static GameObject Off(string name) { var g = Go(name); g.SetActive(false); return g; }
-    static GameObject[] Gos(int n, GameObject parent = null) { return Enumerable.Range(0, n).Select(i => Go("g" + i, parent)).ToArray(); }
     static string Grouped(int n) { return n.ToString("N0"); }
 
     static T Card<T>(string name) where T : ItemShop

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Microsoft.Extensions.DependencyInjection;
 using UnityEngine;
 using Xunit;
@@ -65,6 +66,12 @@ public abstract class GameTest
             go.transform.SetParent(parent.transform, false);
         return go;
     }
+
+    /// <summary>A new GameObject, inactive.</summary>
+    protected static GameObject Off(string name, GameObject parent = null) { var g = Go(name, parent); g.SetActive(false); return g; }
+
+    /// <summary>n new active GameObjects named g0, g1...</summary>
+    protected static GameObject[] Gos(int n, GameObject parent = null) { return Enumerable.Range(0, n).Select(i => Go("g" + i, parent)).ToArray(); }
 
     /// <summary>A component on a new active GameObject (a label, a button part...).</summary>
     protected static T Part<T>(GameObject parent = null, string name = "part") where T : Component
